@@ -1,0 +1,51 @@
+using UnityEngine;
+
+[System.Serializable]
+public partial class DriveCameraChange : MonoBehaviour
+{
+	public bool autoInit;
+	private SmoothFollow mode1;
+	private CamFixTo mode2;
+	private bool  currentMode;
+	public AudioSource[] muteSoundInCar ;
+	private SSAOEffect ssao;
+	
+	public virtual  void  Awake (){
+		if (autoInit) Init();
+	}
+	
+	public virtual  void  SwitchCam (){
+		if (currentMode==true)
+		{
+			// swith to mode 1
+			foreach ( AudioSource s in muteSoundInCar )
+				s.volume = 1f;
+			
+			ssao.m_MinZ = 0.01f;
+			
+			mode1.enabled=true;
+			mode2.enabled=false;
+			
+		}else{
+			// switch to mode 2
+			foreach ( AudioSource s in muteSoundInCar )
+				s.volume = 0;
+			
+			ssao.m_MinZ = 0.4f;	
+			
+			mode2.enabled=true;
+			mode1.enabled=false;
+		}
+		
+		currentMode = !currentMode;
+	}
+	
+	public virtual  void  Update (){
+		if (Input.GetKeyDown(KeyCode.C))
+			SwitchCam();
+	}
+	
+	public virtual  void  Main (){
+	}
+	
+}

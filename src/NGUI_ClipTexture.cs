@@ -1,0 +1,40 @@
+using System;
+using UnityEngine;
+
+[System.Serializable]
+public class NGUI_ClipTexture : MonoBehaviour
+{
+	public float amount;
+	float orgWidth;
+	UITexture tex;
+	Vector3 pos;
+	
+	public virtual void Awake()
+	{
+		tex = GetComponent(typeof(UITexture)) as UITexture;
+		orgWidth = transform.lossyScale.x;
+		pos = transform.position;
+	}
+	
+	public virtual void Update()
+	{
+		amount = Mathf.Clamp01(amount);
+		
+		float offset = amount;
+		Rect uvRect = tex.uvRect;
+		
+		uvRect.x = offset;
+		
+		tex.uvRect = uvRect;
+		
+		float asa = pos.x + orgWidth * amount;
+		
+		Vector3 newPos = transform.position;
+		newPos.x = asa;
+		transform.position = newPos;
+	}
+	
+	public virtual void Main()
+	{
+	}
+}
