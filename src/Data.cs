@@ -199,7 +199,7 @@ public class GlobalData : MonoBehaviour //data for transition between scenes, gl
 	}
 
 	public DataContainer data; //main savedata class
-	public MissionContainer missiondata; //missiondata class
+	public MissionContainer missiondata = new MissionContainer(); //missiondata class
 
 
 	

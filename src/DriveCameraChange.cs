@@ -14,6 +14,14 @@ public partial class DriveCameraChange : MonoBehaviour
 		if (autoInit) Init();
 	}
 	
+	public virtual  void  Init (){
+		mode1 = (SmoothFollow)Camera.main.GetComponent(typeof(SmoothFollow));
+		mode2 = (CamFixTo)Camera.main.GetComponent(typeof(CamFixTo));
+		ssao = (SSAOEffect)Camera.main.GetComponent(typeof(SSAOEffect));
+		currentMode = true; // SwitchCam turns mode 1 (SmoothFollow) on
+		SwitchCam();
+	}
+	
 	public virtual  void  SwitchCam (){
 		if (currentMode==true)
 		{

@@ -647,6 +647,7 @@ public class Inventory : MonoBehaviour {
 		item.condition = 1;
 		inventoryArray[slot] = item;
 		MakeInventoryRepair();
+		StartCoroutine(RefreshInventoryMenuConditions());
 
 		yield return null;
 		inventoryRepair.repositionNow = true;

@@ -51,6 +51,10 @@ public string sendMessage;
 
 public int partGroup = -1;
 
+public string saveAsItem = ""; // what the path test looks parts up by
+public Material matBroken;
+public virtual void UpdateMirrorPair() {} // no mirrored twin parts in this game
+
 [HideInInspector]
 public bool markRed;
 private bool markedRed;

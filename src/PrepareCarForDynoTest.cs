@@ -52,6 +52,18 @@ public class PrepareCarForDynoTest : MonoBehaviour {
 
 	public AudioSource rollSfx;
 
+	public void Start() {
+		prefabCar = GlobalData.car_drivablePrefab;
+		Transform place = manualPlace ? manualPlace.transform : spawnPoint;
+		model = (GameObject)Instantiate(prefabCar, place.position, place.rotation);
+		SetCarColor(GlobalData.carColor);
+		car = model.transform.FindChild("Car").gameObject;
+		drivetrain = car.GetComponent<Drivetrain>();
+		carController = car.GetComponent<CarController>();
+		ConnectToDynoText();
+		inited = true;
+	}
+
 	public void SetCarColor(Color color) {
 		if (!model) {
 			return;

@@ -60,10 +60,54 @@ public class PrepareCarForPathTest : MonoBehaviour
     public AudioSource brakeRollSfx;
     public AudioSource suspSfx;
 
+    public virtual void Start()
+    {
+        ConnectToPathText();
+        CarInfo info = GameScript.Get().carInfo;
+        conditionBrakes = new Vector4(GetCondition(info.suspFL, true), GetCondition(info.suspFR, true), GetCondition(info.suspRL, true), GetCondition(info.suspRR, true));
+        conditionSusp = new Vector4(GetCondition(info.suspFL, false), GetCondition(info.suspFR, false), GetCondition(info.suspRL, false), GetCondition(info.suspRR, false));
+        StartCoroutine(Init());
+    }
+
+    // Mean condition of the garage car's brake ("hamulc...") or other path-test parts of one wheel
+    public virtual float GetCondition(GameObject wheel, bool brakes)
+    {
+        float sum = 0, count = 0;
+        foreach (PartScript script in wheel.GetComponentsInChildren<PartScript>(true))
+        {
+            if (script.name.Contains("hamulc") == brakes && Inventory.Get().CanBeExaminedViaPathTest(script.id))
+            {
+                sum += script.condition;
+                count++;
+            }
+        }
+        return count > 0 ? sum / count : 1;
+    }
+
+    public virtual void ConnectToPathText()
+    {
+        Transform t = GameObject.Find("PathTestPanel").transform;
+        BDiffBar = t.FindChild("BDiffBar").GetComponent<UISlider>();
+        BLeftBar = t.FindChild("BLeftBar").GetComponent<UISlider>();
+        BRightBar = t.FindChild("BRightBar").GetComponent<UISlider>();
+        BDiffVal = t.FindChild("BDiffVal").GetComponent<UILabel>();
+        BLeftVal = t.FindChild("BLeftVal").GetComponent<UILabel>();
+        BRightVal = t.FindChild("BRightVal").GetComponent<UILabel>();
+        SDiffBar = t.FindChild("SDiffBar").GetComponent<UISlider>();
+        SLeftBar = t.FindChild("SLeftBar").GetComponent<UISlider>();
+        SRightBar = t.FindChild("SRightBar").GetComponent<UISlider>();
+        SDiffVal = t.FindChild("SDiffVal").GetComponent<UILabel>();
+        SLeftVal = t.FindChild("SLeftVal").GetComponent<UILabel>();
+        SRightVal = t.FindChild("SRightVal").GetComponent<UILabel>();
+        Command = t.FindChild("Command").GetComponent<UILabel>();
+        WheelsFront = t.FindChild("WheelsFront").GetComponent<UITexture>();
+        WheelsRear = t.FindChild("WheelsRear").GetComponent<UITexture>();
+    }
+
     public virtual IEnumerator Init()
     {
         //Prepare car
-        prefabCar = GlobalData.Get().Difficulty(0) ? GameScript.prefabCars[0] : GameScript.prefabCars[GlobalData.Get().carToSpawn];
+        prefabCar = GlobalData.car_drivablePrefab;
         model = (GameObject)Instantiate(prefabCar, new Vector3(0f, 0f, 0f), prefabCar.transform.rotation);
         car = model.transform.FindChild("Car").gameObject;
         car.SetActiveRecursively(false);
@@ -84,7 +128,7 @@ public class PrepareCarForPathTest : MonoBehaviour
         {
             if (script.saveAsItem.Contains("Brake") || script.saveAsItem.Contains("Susp"))
             {
-                script.health = 0;
+                script.condition = 0;
                 script.matBroken = null;
                 script.UpdateMirrorPair();
             }
@@ -166,6 +210,7 @@ public class PrepareCarForPathTest : MonoBehaviour
         //Car parameters
         car.rigidbody.centerOfMass = new Vector3(0, -0.4f, 0);
         car.rigidbody.Sleep();
+        car.SetActiveRecursively(true);
 
         foreach (WheelCollider wc in car.GetComponentsInChildren<WheelCollider>())
         {
@@ -196,7 +241,7 @@ public class PrepareCarForPathTest : MonoBehaviour
         pathtest = false;
         foreach (PartScript script in car.transform.GetComponentsInChildren<PartScript>(true))
         {
-            if (script.saveAsItem.Contains("Middle2") && script.health >= 100) pathtest = true;
+            if (script.saveAsItem.Contains("Middle2") && script.condition >= 1) pathtest = true;
         }
 
         if (!pathtest)

@@ -1,0 +1,147 @@
+// Stand-in for Unity's UnityEngine.Object (engine not rebuilt): identity (destroyed objects equal null), Destroy, Instantiate (deep copy with reference remapping), FindObject(s)OfType.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.CompilerServices;
+
+namespace UnityEngine
+{
+	public class Object
+	{
+		static int nextId;
+		internal bool destroyed;
+		internal int id = ++nextId;
+		string n = "";
+		public string name { get => GetName(); set => SetName(value); }
+		internal virtual string GetName() => n;
+		internal virtual void SetName(string v) => n = v;
+		public int GetInstanceID() => id;
+
+		static bool Alive(Object o) => o is not null && !o.destroyed;
+		public static implicit operator bool(Object o) => Alive(o);
+		public static bool operator ==(Object a, Object b)
+		{
+			if (ReferenceEquals(a, b)) return true;
+			if (a is null) return !Alive(b);
+			if (b is null) return !Alive(a);
+			return !Alive(a) && !Alive(b);
+		}
+		public static bool operator !=(Object a, Object b) => !(a == b);
+		public override bool Equals(object o) => o is Object u ? this == u : o == null && !Alive(this);
+		public override int GetHashCode() => id;
+		public override string ToString() => name + " (" + GetType().FullName + ")";
+
+		public static void Destroy(Object o) => Destroy(o, 0);
+		public static void Destroy(Object o, float t) { if (Alive(o)) Engine.QueueDestroy(o, t); }
+		public static void DestroyImmediate(Object o) { if (Alive(o)) Engine.DestroyNow(o); }
+		public static void DontDestroyOnLoad(Object o)
+		{
+			GameObject g = o as GameObject ?? (o as Component)?.gameObject;
+			if (g) g.transform.root.gameObject.keep = true;
+		}
+
+		public static Object FindObjectOfType(Type t) => FindObjectsOfType(t).Cast<Object>().FirstOrDefault();
+		public static T FindObjectOfType<T>() where T : Object => (T)FindObjectOfType(typeof(T));
+		public static Object[] FindObjectsOfType(Type t) => ToArray(t, Engine.AllOfType(t, false));
+		public static T[] FindObjectsOfType<T>() where T : Object => (T[])FindObjectsOfType(typeof(T));
+		public static Object[] FindObjectsOfTypeAll(Type t) => ToArray(t, Engine.AllOfType(t, true));
+		internal static Object[] ToArray(Type t, IEnumerable<Object> items)
+		{
+			var l = items.ToList(); Array a = Array.CreateInstance(t, l.Count);
+			for (int i = 0; i < l.Count; i++) a.SetValue(l[i], i);
+			return (Object[])a;
+		}
+
+		public static Object Instantiate(Object original) => Clone(original, null, null);
+		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => Clone(original, position, rotation);
+		public static T Instantiate<T>(T original) where T : Object => (T)Clone(original, null, null);
+
+		static Object Clone(Object original, Vector3? pos, Quaternion? rot)
+		{
+			if (!Alive(original)) throw new ArgumentException("The Object you want to instantiate is null.");
+			GameObject src = original as GameObject ?? (original as Component)?.gameObject;
+			if (src is null)
+			{
+				Object c = original.CloneAsset(); c.destroyed = false; c.id = ++nextId; c.name = original.name + "(Clone)";
+				return c;
+			}
+			var map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
+			var pairs = new List<(Component, Component)>();
+			Engine.BeginLoad();
+			GameObject copy = CopyTree(src, null, map, pairs);
+			foreach (var (s, c) in pairs) CopyFields(s, c, s.GetType(), map);
+			copy.name = src.name + "(Clone)";
+			Transform t = copy.transform;
+			t.localPosition = pos ?? src.transform.position; t.localRotation = rot ?? src.transform.rotation; t.localScale = src.transform.localScale;
+			Engine.RefreshTree(copy);
+			Engine.EndLoad();
+			return (Object)map[original];
+		}
+
+		static GameObject CopyTree(GameObject src, Transform parent, Dictionary<object, object> map, List<(Component, Component)> pairs)
+		{
+			var g = new GameObject(src.name, false) { tag = src.tag, layer = src.layer };
+			g.activeSelf = src.activeSelf;
+			Engine.Register(g);
+			map[src] = g;
+			Transform st = src.transform, gt = g.transform;
+			map[st] = gt;
+			if (parent != null) { gt.parentT = parent; parent.children.Add(gt); }
+			gt.localPosition = st.localPosition; gt.localRotation = st.localRotation; gt.localScale = st.localScale;
+			foreach (Component sc in src.components.ToArray())
+			{
+				if (sc is Transform || sc.destroyed) continue;
+				var c = (Component)RuntimeHelpers.GetUninitializedObject(sc.GetType());
+				c.id = ++nextId;
+				g.Attach(c);
+				map[sc] = c; pairs.Add((sc, c));
+			}
+			foreach (Transform ch in st.children.ToArray()) CopyTree(ch.gameObject, gt, map, pairs);
+			return g;
+		}
+
+		// Copies the fields the engine does not own (those of types derived from Component/Behaviour/MonoBehaviour), remapping references.
+		static void CopyFields(object s, object c, Type t, Dictionary<object, object> map)
+		{
+			for (; t != null && t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component) && t != typeof(Object) && t != typeof(object); t = t.BaseType)
+				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+					f.SetValue(c, CopyValue(f.GetValue(s), map, 0));
+			if (s is Behaviour b) ((Behaviour)c).enabledSelf = b.enabledSelf;
+		}
+
+		static object CopyValue(object v, Dictionary<object, object> map, int depth)
+		{
+			if (v == null || v is string || v.GetType().IsValueType || v is Delegate) return v;
+			if (v is Object o) return map.TryGetValue(o, out object m) ? m : v;
+			if (v is Array a)
+			{
+				var na = (Array)a.Clone();
+				if (!a.GetType().GetElementType().IsValueType) for (int i = 0; i < a.Length; i++) na.SetValue(CopyValue(a.GetValue(i), map, depth + 1), i);
+				return na;
+			}
+			Type t = v.GetType();
+			if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>))
+			{
+				var nl = (IList)Activator.CreateInstance(t);
+				foreach (object e in (IList)v) nl.Add(CopyValue(e, map, depth + 1));
+				return nl;
+			}
+			if (depth < 8 && t.IsSerializable && t.Assembly != typeof(object).Assembly && !t.IsSubclassOf(typeof(Object)))
+			{
+				if (map.TryGetValue(v, out object done)) return done;
+				object n = RuntimeHelpers.GetUninitializedObject(t); map[v] = n;
+				for (Type bt = t; bt != null && bt != typeof(object); bt = bt.BaseType)
+					foreach (FieldInfo f in bt.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+						f.SetValue(n, CopyValue(f.GetValue(v), map, depth + 1));
+				return n;
+			}
+			return v;
+		}
+
+		internal virtual Object CloneAsset() => (Object)CloneShallow(this);
+		internal static object CloneShallow(object o) => typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(o, null);
+	}
+
+}
