@@ -162,10 +162,7 @@ public static partial class GarageScenes
 			s[i] = new _stageAction { stage_enable = new[] { Panel(prefix + i, parent, "Tutorial " + prefix + i) }, stage_disable = new GameObject[0] };
 		return s;
 	}
-}
 
-public static partial class GarageScenes
-{
 	// What GameScript reads (see /tmp/notes/garage-scene.md) and the buttons that send it messages.
 	static void BuildGameScriptObjects(GameObject main, Transform ui, Camera cam, Transform camTarget, Podnosnik lift, PuszkaWlewOleju oil, ChipTuningGame chip)
 	{

@@ -1,4 +1,4 @@
-// The host: starts the world at scene 0 and runs the commands of standard input, one a line.
+// The host: starts the world at scene 0 and runs the commands of standard input, one a line (`#` starts a comment).
 // Arguments: [--data <save folder>] (default ~/.local/share/garage); others reach the game (e.g. unlockSaveOn).
 using System;
 using System.IO;
@@ -16,6 +16,7 @@ public static class Program
 		string line;
 		while (!Engine.quitRequested && (line = Console.ReadLine()) != null)
 		{
+			if (line.IndexOf(" #") >= 0) line = line.Substring(0, line.IndexOf(" #"));
 			string[] w = line.Trim().Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
 			if (w.Length == 0 || w[0].StartsWith("#")) continue;
 			if (w[0] == "quit") break;

@@ -184,6 +184,8 @@ public static class Scenes
 
 		mc.gui_askPanel = Obj("AskPanel", ui).gameObject;
 
+		foreach (UIButton b in ui.GetComponentsInChildren<UIButton>())
+			if (b.GetComponentsInChildren<UILabel>().Length == 0) Label("Label", b.transform, b.name);
 		foreach (Transform t in new[] { begin, opt, video, audio, other, patch, play, save, prof, name })
 			t.gameObject.SetActiveRecursively(false);
 	}

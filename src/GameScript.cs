@@ -204,6 +204,7 @@ public class GameScript : MonoBehaviour
 	{
 		GlobalData.Get().FillUpGlobalData();
 		if (car) car.SetActiveRecursively(false);
+		if (Camera.main) Camera.main.gameObject.active = false;
 		Application.LoadLevelAdditive(scene);
 	}
 

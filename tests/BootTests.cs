@@ -24,7 +24,16 @@ public static class W
 
 	public static void Seconds(float s) { Engine.Step((int)Math.Ceiling(s / 0.02f)); }
 
-	public static void Click(string path) { GameObject.Find(path).SendMessage("OnClick", SendMessageOptions.DontRequireReceiver); }
+	public static bool Click(string path) { return Program.Click(path); }
+
+	// A fresh world stepped into the menu, its begin panel up.
+	public static string Menu()
+	{
+		string d = Start();
+		Until(() => Application.loadedLevelName == "menu");
+		Seconds(2);
+		return d;
+	}
 }
 
 public class BootTests
@@ -51,6 +60,7 @@ public class BootTests
 		Assert.True(W.Until(() => Application.loadedLevelName == "menu", 500));
 		W.Seconds(2);
 		Assert.True(GameObject.Find("UI/BeginPanel/Play"));
+		Assert.Empty(Engine.exceptions);
 	}
 
 	[Fact]
@@ -64,5 +74,30 @@ public class BootTests
 		W.Seconds(2.1f);
 		Engine.Step();
 		Assert.Equal("menu", Application.loadedLevelName);
+	}
+}
+
+public class MenuProfileTests
+{
+	[Fact]
+	public void NewProfileIsNamedSelectedAndUnlocksPlay()
+	{
+		W.Menu();
+		W.Click("UI/BeginPanel/Play");
+		W.Seconds(1);
+		Assert.False(W.Click("UI/PlayPanel/Play")); // no profile yet
+		W.Click("UI/PlayPanel/Profiles");
+		W.Click("UI/ProfilesPanel/Profile0");
+		GameObject.Find("UI/NameWindow/Input").GetComponent<UIInput>().text = "Joe";
+		W.Click("UI/NameWindow/OK");
+		Assert.Null(GameObject.Find("UI/NameWindow"));
+		Assert.Equal("Joe", PlayerPrefs.GetString("profileName0"));
+		Assert.Equal(0, GameSettings.selectedProfile);
+		Assert.Equal("Joe", GameObject.Find("UI/ProfilesPanel/Profile0/Label").GetComponent<UILabel>().text);
+		W.Click("UI/ProfilesPanel/Back");
+		W.Seconds(1);
+		Assert.True(W.Click("UI/PlayPanel/Play"));
+		Assert.Equal("No saved game", GameObject.Find("UI/SavePanel/Career/Date").GetComponent<UILabel>().text);
+		Assert.Empty(Engine.exceptions);
 	}
 }
