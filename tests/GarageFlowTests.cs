@@ -292,6 +292,7 @@ public class GarageFlowTests : IDisposable
 		Assert.Equal(0, r.GetSongNo());
 		Assert.Equal("song1", a.clip.name);
 		Assert.True(a.isPlaying);
+		Assert.Empty(Engine.exceptions);
 	}
 
 	[Fact]

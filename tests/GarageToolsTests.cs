@@ -130,6 +130,8 @@ public class GarageToolsTests
 		Assert.Equal(0f, GlobalData.carOilLevel);
 		Assert.Equal(bin ? money : money - 100, GlobalData.money);
 		Assert.Equal(!bin, W.Until(() => PopUp() == "Oil spilled|-100 $", 600));
+		Press("car_sport/podwozie silnika/korek spustowy oleju"); // nothing left to spill
+		Assert.Equal(bin ? money : money - 100, GlobalData.money);
 		Assert.Empty(Engine.exceptions);
 	}
 
@@ -208,18 +210,33 @@ public class GarageToolsTests
 		W.Seconds(3);
 		Assert.Null(F(T + "Tutorial0_2"));
 		Assert.True(W.Until(() => F(T + "Tutorial0_2"), 100));
-		W.Click(T + "Tutorial0_2/OK");
-		Assert.True(W.Until(() => Application.loadedLevelName == "loading", 200));
-		Engine.Step(2);
-		Assert.True(W.Until(() => GameScript.sceneInitiated));
+		Reload(T + "Tutorial0_2/OK"); // NextMission
 		Assert.Equal(1, GameScript.Get().mission);
 		Assert.Equal("car_town", GameScript.car.name);
 		Assert.Equal(600, GlobalData.money);
 		Assert.Empty(Engine.exceptions);
 	}
 
+	// One wheel's pad: garage view, the wheel's icon, the tool, then the pad clicked (select, bolts);
+	// mounting takes the first item of the mount list (a new pad).
+	static void PadWork(string icon, string pad, string tool)
+	{
+		W.Click("UI Root/Mode Garage");
+		W.Seconds(0.1f);
+		Press("Icons/Icon " + icon + "/Collider");
+		W.Click("UI Root/Mode " + tool);
+		if (tool == "Mount")
+		{
+			Press(pad);
+			W.Click("UI Root/MountPanel/MountList/Grid/" + F("UI Root/MountPanel/MountList/Grid").transform.GetChild(0).name);
+			W.Seconds(1);
+		}
+		for (int i = tool == "Mount" ? 1 : 0; i < 3; i++) { Press(pad); W.Seconds(0.6f); }
+		W.Seconds(2);
+	}
+
 	[Fact]
-	public void Mission1TutorialFollowsTheOrderFormShopAndUnmountTool()
+	public void Mission1TutorialFollowsThePlayerThroughTheBrakePadJob()
 	{
 		Garage();
 		Reload("UI Root/FinishJob");
@@ -246,8 +263,18 @@ public class GarageToolsTests
 		Stage("Tutorial1_4");
 		Assert.Null(F(T + "TutorialOther0")); // tutorial[0] was set by stage 0
 		Assert.Equal(gameMode.Garage, GameScript.Get().mode);
-		W.Seconds(1);
-		Assert.Null(F(T + "Tutorial1_5")); // waits for two worn pads taken off
+		foreach (string tool in new[] { "Unmount", "Mount" })
+		{
+			string next = tool == "Mount" ? "Tutorial1_6" : "Tutorial1_5"; // two worn pads off, then two new ones on
+			foreach (string w in new[] { "Susp FL|PL/klocki hamulcowe1", "Susp FR|PP/klocki hamulcowe2" })
+			{
+				Assert.Null(F(T + next));
+				PadWork(w.Split('|')[0], "car_town/zawieszenie " + w.Split('|')[1], tool);
+			}
+			Stage(next);
+		}
+		Stage("Tutorial1_7"); // the job done, back in the garage view
+		Assert.False(F(T + "Tutorial1_7") || Paused());
 		Assert.Empty(Engine.exceptions);
 	}
 
