@@ -18,6 +18,7 @@ public class GarageToolsTests
 		PlayerPrefs.Save();
 		Scenes.Start(d);
 		Engine.Step();
+		GlobalData.endlessMode = false; // as the menu's RunGame
 		Application.LoadLevel("garaz1");
 		Engine.Step();
 		Assert.True(W.Until(() => GameScript.sceneInitiated));
@@ -103,7 +104,7 @@ public class GarageToolsTests
 		Assert.True(F("PuszkaWlewOleju"));
 		W.Seconds(hold);
 		Input.SetMouseButton(0, false);
-		Engine.Step();
+		W.Seconds(2); // the can stays up, the mouse released: it stops pouring
 		W.Click("UI Root/Mode Garage");
 		Assert.Null(F("PuszkaWlewOleju"));
 		int cost = (int)((GlobalData.carOilLevel - level) * 100);
@@ -145,8 +146,9 @@ public class GarageToolsTests
 		W.Click("UI Root/ChipTuningButton");
 		Engine.Step();
 		Assert.Equal(gameMode.ComputerChiptune, GameScript.Get().mode);
-		int[] n = Chip().numbers;
 		Assert.Equal("Tuning failed. Try again.", Status());
+		W.Click("UI Root/ChipTuning/Plus0"); // into 1..9 (a bar may start at 0)
+		int[] n = Chip().numbers;
 		// Plus1 lowers n0-n1 by 2, Plus2 lowers n0-n2 by 2 (mod 9): 5 presses per step of difference levels them
 		for (int i = 0, k = ((n[0] - n[1]) * 5 % 9 + 9) % 9; i < k; i++) W.Click("UI Root/ChipTuning/Plus1");
 		for (int i = 0, k = ((n[0] - n[2]) * 5 % 9 + 9) % 9; i < k; i++) W.Click("UI Root/ChipTuning/Plus2");
@@ -252,7 +254,7 @@ public class GarageToolsTests
 			Assert.Null(F(T + "Tutorial1_2"));
 			W.Click("UI Root/Shop/ShopNew/Brake pads");
 			W.Click("UI Root/AskPanel/AskWindow(Clone)/YesButton");
-			W.Seconds(0.2f);
+			W.Seconds(0.6f);
 		}
 		Stage("Tutorial1_2");
 		W.Click("UI Root/Shop/Close");
@@ -288,10 +290,11 @@ public class GarageToolsTests
 		Assert.NotNull(F(T + "TutorialOther0"));
 		Assert.True(Paused());
 		Assert.True(GameScript.Get().tutorial[0]);
-		W.Click(T + "TutorialOther0/OK");
+		W.Click(T + "TutorialOther0/OK"); // ChangeMode 18: the pause ends, the tool stays
 		Engine.Step();
 		Assert.Null(F(T + "TutorialOther0"));
 		Assert.False(Paused());
+		Assert.Equal(gameMode.PartSelect, GameScript.Get().mode);
 		W.Click("UI Root/Mode Garage");
 		W.Click("UI Root/Mode Unmount");
 		Engine.Step();
