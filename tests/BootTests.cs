@@ -26,6 +26,39 @@ public static class W
 
 	public static bool Click(string path) { return Program.Click(path); }
 
+	// A fresh world with profile 0 selected (the PlayerPrefs keys MenuControl sets), booted; prefs sets more keys first.
+	public static string Profile(Action prefs = null)
+	{
+		string d = NewDir();
+		Engine.Reset(d);
+		PlayerPrefs.SetString("profileName0", "Joe");
+		PlayerPrefs.SetInt("selectedProfile", 0);
+		if (prefs != null) prefs();
+		PlayerPrefs.Save();
+		GlobalData.protect = true; GlobalData.endlessMode = GlobalData.restart = false;
+		Scenes.Start(d);
+		Engine.Step();
+		return d;
+	}
+
+	// The profile's garage as Play starts it (a new profile: mission 0, the tutorial), set up by GameplayScript.Init.
+	public static void Garage()
+	{
+		Application.LoadLevel("garaz1");
+		Engine.Step();
+		Xunit.Assert.True(Until(() => GameScript.sceneInitiated && GameScript.Get().CarLoaded()));
+	}
+
+	// The developer panel's mission loader (DevButton loadMission -> GameplayScript.LoadMission): the job saved, the
+	// garage reloaded through the loading scene.
+	public static void Mission(int no)
+	{
+		GameObject.Find("UI Root/DevPanel/MissionInput").GetComponent<UILabel>().text = no.ToString();
+		Click("UI Root/DevPanel/Dev loadMission");
+		Xunit.Assert.True(Until(() => Application.loadedLevelName == "loading"));
+		Xunit.Assert.True(Until(() => Application.loadedLevelName.StartsWith("garaz") && GameScript.sceneInitiated && GameScript.Get().CarLoaded()));
+	}
+
 	// A fresh world stepped into the menu, its begin panel up.
 	public static string Menu()
 	{

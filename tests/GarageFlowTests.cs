@@ -16,19 +16,7 @@ public class GarageFlowTests : IDisposable
 	static DataContainer Data { get { return GlobalData.Get().data; } }
 	const string Pads = "car_town/zawieszenie PL/klocki hamulcowe1", Money = "UI Root/Label_GetMoney";
 
-	// A fresh world with profile 0 selected (the PlayerPrefs keys MenuControl sets), booted.
-	static string Boot(bool unlockSave = false)
-	{
-		string d = W.NewDir();
-		Engine.Reset(d);
-		PlayerPrefs.SetString("profileName0", "Joe");
-		PlayerPrefs.SetInt("selectedProfile", 0);
-		PlayerPrefsX.SetBool("unlockSave", unlockSave);
-		GlobalData.protect = true; GlobalData.restart = false;
-		Scenes.Start(d);
-		Engine.Step();
-		return d;
-	}
+	static string Boot(bool unlockSave = false) { return W.Profile(() => PlayerPrefsX.SetBool("unlockSave", unlockSave)); }
 
 	// Steps until the garage `level` is set up anew (GameplayScript.Init: car loaded, scene initiated).
 	static void Ready(string level)
@@ -46,12 +34,10 @@ public class GarageFlowTests : IDisposable
 		return d;
 	}
 
-	// The developer panel's mission loader (DevButton loadMission -> GameplayScript.LoadMission).
 	static void LoadMission(int no, string level)
 	{
-		GameObject.Find("UI Root/DevPanel/MissionInput").GetComponent<UILabel>().text = no.ToString();
-		W.Click("UI Root/DevPanel/Dev loadMission");
-		Ready(level);
+		W.Mission(no);
+		Assert.Equal(level, Application.loadedLevelName);
 	}
 
 	static string[] Items() { return Inventory.Get().inventoryArray.Cast<Item>().Select(i => i.uid + ":" + i.id + ":" + i.condition).ToArray(); }

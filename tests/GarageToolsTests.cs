@@ -11,20 +11,10 @@ public class GarageToolsTests
 	// Another mission: the garage's own loadMission button (saves it, reloads the garage through the loading scene).
 	static void Garage(int mission = 0)
 	{
-		string d = W.NewDir();
-		Engine.Reset(d);
-		PlayerPrefs.SetString("profileName0", "T");
-		PlayerPrefs.SetInt("selectedProfile", 0);
-		PlayerPrefs.Save();
-		Scenes.Start(d);
-		Engine.Step();
-		GlobalData.endlessMode = false; // as the menu's RunGame
-		Application.LoadLevel("garaz1");
-		Engine.Step();
-		Assert.True(W.Until(() => GameScript.sceneInitiated));
+		W.Profile();
+		W.Garage();
 		if (mission == 0) return;
-		F("UI Root/DevPanel/MissionInput").GetComponent<UILabel>().text = mission.ToString();
-		Reload("UI Root/DevPanel/Dev loadMission");
+		W.Mission(mission);
 		W.Click("UI Root/OrderForm/Close");
 		W.Seconds(0.1f);
 	}

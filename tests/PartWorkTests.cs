@@ -17,22 +17,10 @@ public class PartWorkTests
 	// does (4: car_suv; 5: car_van, both rear shocks missing), with what setup changed saved; its order form closed.
 	static void Garage(int mission, Action setup = null)
 	{
-		string d = W.NewDir();
-		Engine.Reset(d);
-		PlayerPrefs.SetString("profileName0", "Ann");
-		PlayerPrefs.SetInt("selectedProfile", 0);
-		PlayerPrefsX.SetBool("unlockSave", false);
-		GlobalData.protect = true; GlobalData.restart = GlobalData.endlessMode = false;
-		Scenes.Start(d);
-		Engine.Step();
-		Application.LoadLevel("garaz1");
-		Engine.Step();
-		Assert.True(W.Until(() => GameScript.sceneInitiated && GS.CarLoaded()));
+		W.Profile(() => PlayerPrefsX.SetBool("unlockSave", false));
+		W.Garage();
 		setup?.Invoke();
-		Label("UI Root/DevPanel/MissionInput").text = mission.ToString();
-		W.Click("UI Root/DevPanel/Dev loadMission");
-		Assert.True(W.Until(() => Application.loadedLevelName == "loading"));
-		Assert.True(W.Until(() => Application.loadedLevelName.StartsWith("garaz") && GameScript.sceneInitiated && GS.CarLoaded()));
+		W.Mission(mission);
 		W.Seconds(0.5f);
 		W.Click("UI Root/OrderForm/Close");
 	}

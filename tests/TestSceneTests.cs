@@ -16,19 +16,10 @@ public class TestSceneTests : IDisposable
 	// then the developer panel's loadMission.
 	static void Garage(bool azerty = false)
 	{
-		string d = W.NewDir();
-		Engine.Reset(d);
-		PlayerPrefs.SetString("profileName0", "Ann");
-		PlayerPrefs.SetInt("selectedProfile", 0);
-		PlayerPrefsX.SetBool("_azertyKey", azerty);
-		GlobalData.endlessMode = GlobalData.restart = false;
-		Scenes.Start(d);
-		Engine.Step();
-		Application.LoadLevel("garaz1");
-		Assert.True(W.Until(() => GameScript.sceneInitiated && GS.CarLoaded()));
-		GameObject.Find("UI Root/DevPanel/MissionInput").GetComponent<UILabel>().text = "4";
-		W.Click("UI Root/DevPanel/Dev loadMission");
-		Back();
+		W.Profile(() => PlayerPrefsX.SetBool("_azertyKey", azerty));
+		W.Garage();
+		W.Mission(4);
+		Engine.Step(5);
 	}
 
 	// Through the loading scene into the rebuilt garage.
