@@ -404,6 +404,7 @@ public class GameSettings : MonoBehaviour {
 		}
 		
 		if (menu) SetGUI();
+		if (menu) { StartCoroutine(CheckForPatch()); StartCoroutine(CheckWWWInternal()); }
 		if (game) SetSettingsGFX(true);
 		
 		if (firstScene && setClipping) {

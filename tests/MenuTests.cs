@@ -135,44 +135,39 @@ public class MenuTests
 		Assert.Subset(after, before.Split('\n', StringSplitOptions.RemoveEmptyEntries).ToHashSet());
 	}
 
-	// Job 3 (nothing in the scripts starts CheckForPatch: the test sends the message a menu start would):
-	// the patch panel shows only a newer patch with a web link; Download opens it, Close hides the panel.
+	// Job 3: the menu checks for a patch; the panel shows only a newer patch with a web link (the menu's gameVersion is 0);
+	// Download opens it, Close hides the panel.
 	[Theory]
-	[InlineData("6,Patch 6 is out,http://dl.example/p6", true)]
-	[InlineData("5,Patch 5,http://dl.example/p5", false)]
+	[InlineData("1,Patch 1 is out,http://dl.example/p1", true)]
+	[InlineData("0,Patch 0,http://dl.example/p0", false)]
 	[InlineData("9,Bad link,ftp://dl.example/p9", false)]
 	[InlineData("x,No number,http://dl.example/p", false)]
 	[InlineData("7,Short", false)]
 	[InlineData(null, false)]
 	public void PatchPanelShowsOnlyANewerValidPatch(string answer, bool shown)
 	{
-		Menu(() => { });
 		using HttpListener server = Serve("/check/patch.txt", answer);
-		GameSettings gs = Find("GameSettings").GetComponent<GameSettings>();
-		gs.gameVersion = 5;
-		gs.SendMessage("CheckForPatch");
-		W.Seconds(2.5f);
+		Menu(() => { });
+		W.Seconds(0.5f);
 		Assert.Equal(shown, (bool)Find("UI/PatchPanel"));
 		if (!shown) return;
-		Assert.Equal("Patch 6 is out", Text("UI/PatchPanel/Text"));
+		Assert.Equal("Patch 1 is out", Text("UI/PatchPanel/Text"));
 		var log = new StringWriter(); TextWriter o = Console.Out; Console.SetOut(log);
 		try { W.Click("UI/PatchPanel/Download"); } finally { Console.SetOut(o); }
-		Assert.Contains("OpenURL: http://dl.example/p6", log.ToString());
+		Assert.Contains("OpenURL: http://dl.example/p1", log.ToString());
 		W.Click("UI/PatchPanel/Close");
 		Assert.Null(Find("UI/PatchPanel"));
 	}
 
-	// Job 3: CheckWWWInternal quits the game only when the server answers "0".
+	// Job 3: the menu's CheckWWWInternal quits the game only when the server answers "0".
 	[Theory]
 	[InlineData("0", true)]
 	[InlineData("1", false)]
 	[InlineData(null, false)]
 	public void CheckWWWInternalQuitsOnZero(string answer, bool quits)
 	{
-		Menu(() => { });
 		using HttpListener server = Serve("/check/csm.txt", answer);
-		Find("GameSettings").SendMessage("CheckWWWInternal");
-		W.Seconds(0.1f);
+		Menu(() => { });
 		Assert.Equal(quits, Engine.quitRequested);
 	}
 
