@@ -42,6 +42,9 @@ public class GarageFlowTests : IDisposable
 
 	static string[] Items() { return Inventory.Get().inventoryArray.Cast<Item>().Select(i => i.uid + ":" + i.id + ":" + i.condition).ToArray(); }
 
+	// The report file the code writes as docs + "\\<prefix>_<kind>_Raport.txt".
+	static string Report(string docs, string kind) { return File.ReadAllText(Directory.GetFiles(Path.GetDirectoryName(docs), Path.GetFileName(docs) + "\\*_" + kind + "_Raport.txt").Single()); }
+
 	static void Command(string button, string text)
 	{
 		GameObject.Find("UI Root/DevPanel/CommandInput").GetComponent<UIInput>().text = text;
@@ -319,7 +322,7 @@ public class GarageFlowTests : IDisposable
 			Command("SendMsgMsg", "GenerateMoneyRaport");
 			Assert.True(W.Until(() => GS.mission == 76 && GS.CarLoaded()));
 			W.Seconds(0.1f);
-			string money = File.ReadAllText(docs + "\\CMS1_Logic_Raport.txt");
+			string money = Report(docs, "Logic");
 			Assert.Equal(76, Regex.Matches(money, @"\*-+MISSION----\d+-").Count);
 			Assert.Contains("MISSION----1-------- File : 1-", money);
 			Assert.Contains("Parts cost : 120 JobPayment : 400, Balance : 280, GameBalance 280\n"
@@ -331,11 +334,11 @@ public class GarageFlowTests : IDisposable
 			Assert.True(W.Until(() => GS.mission == 1));
 			Assert.True(W.Until(() => GS.mission == 76 && GS.CarLoaded()));
 			W.Seconds(0.2f);
-			string missions = File.ReadAllText(docs + "\\CMS1_Mission_Raport.txt").Replace("\r", "");
+			string missions = Report(docs, "Mission").Replace("\r", "");
 			Assert.Equal(76, Regex.Matches(missions, @"\*-+MISSION----\d+-").Count);
 			Assert.Contains("GARAGE : garaz1\nCAR : car_town------", missions);
 			Assert.Contains("(1) Replace the front brake pads\nRepair -> Brake pads | " + Pads + " , Con: 0.1, Miss: False", missions);
-			Assert.Contains("garaz3 m:76 f:76 c:car_family", File.ReadAllText(docs + "\\CMS1_Car_Raport.txt"));
+			Assert.Contains("garaz3 m:76 f:76 c:car_family", Report(docs, "Car"));
 			Assert.Empty(Engine.exceptions);
 		}
 		finally { Environment.SetEnvironmentVariable("HOME", home); }
