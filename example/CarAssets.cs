@@ -1,5 +1,5 @@
-// Placeholder assets of the garage: the parts catalogue, the eight cars (one small layout, see
-// /tmp/notes/car-layout.md) with their drivable models, and the inventory item prefabs.
+// Placeholder assets of the garage: the parts catalogue, the eight cars (one small layout) with their
+// drivable models, and the inventory item prefabs.
 using System;
 using UnityEngine;
 using static Scenes;
@@ -39,35 +39,35 @@ public static class CarAssets
 	{
 		string[] d = catalogue[id].Split('|');
 		GameObject go = Box(name, parent, pos, "czesc");
-		PartScript p = go.AddComponent<PartScript>();
-		p.id = id; p.price = int.Parse(d[1]); p.path = p.text = "";
+		PartScript p = AddPart(go);
+		p.id = id; p.price = int.Parse(d[1]);
 		p.oneClickUnmount = d[2].Contains("o"); p.reperable = d[2].Contains("r"); p.canBeUnmount = !d[2].Contains("b") && !d[2].Contains("n");
 		p.notInShop = p.permaExamined = d[2].Contains("n");
 		p.sendMessage = id == 6 ? "OilRefill" : id == 14 ? "OilDrain" : "";
-		p.unblockOnUnmount = new PartScript[0]; p.unblockAmountLookup = new float[0]; p.enableOnUnmount = new GameObject[0];
 		p.MountObjects = new MountObject[bolts ? int.Parse(d[3]) : 0];
 		for (int i = 0; i < p.MountObjects.Length; i++)
 			p.MountObjects[i] = Box("sruba" + (i + 1), go.transform, new Vector3(0.04f * i, 0.02f, 0), "sruba").AddComponent<MountObject>();
-		SetLayer(go, 16);
+		p.SetLayerRecursively(16);
 		return p;
 	}
 
-	static void SetLayer(GameObject go, int layer)
+	// A PartScript as Unity's serializer would make it: empty strings and arrays.
+	static PartScript AddPart(GameObject go)
 	{
-		go.layer = layer;
-		foreach (Transform t in go.transform) SetLayer(t.gameObject, layer);
+		PartScript p = go.AddComponent<PartScript>();
+		p.path = p.text = p.sendMessage = "";
+		p.unblockOnUnmount = new PartScript[0]; p.unblockAmountLookup = new float[0]; p.enableOnUnmount = new GameObject[0]; p.MountObjects = new MountObject[0];
+		return p;
 	}
 
 	public static GameObject CatalogueItem(int id) { return (GameObject)Resources.Load("Parts/" + id); }
 
 	public static void RegisterAll()
 	{
-		for (int i = 0; i < catalogue.Length; i++)
+		for (int id = 0; id < catalogue.Length; id++)
 		{
-			int id = i;
 			Engine.BeginLoad();
-			PartScript p = Part(null, id, catalogue[id].Split('|')[0], Vector3.zero, false);
-			Engine.RegisterAsset("Parts/" + id, p.gameObject);
+			Engine.RegisterAsset("Parts/" + id, Part(null, id, catalogue[id].Split('|')[0], Vector3.zero, false).gameObject);
 			Engine.EndLoad();
 		}
 		foreach (string car in GlobalData.carListForEndlessMode) RegisterCar(car);
@@ -123,7 +123,7 @@ public static class CarAssets
 
 	static T[] Append<T>(T[] a, T x) { T[] b = new T[a.Length + 1]; a.CopyTo(b, 0); b[a.Length] = x; return b; }
 
-	// Drivable model (see /tmp/notes/test-scenes.md): root > Car (tag Car) with the vehicle components,
+	// Drivable model: root > Car (tag Car) with the vehicle components,
 	// driver view, body, suspension bodies, wheels, path-test sounds and the "Middle2" part the path test asks for.
 	static void Drivable(GameObject root)
 	{
@@ -148,8 +148,7 @@ public static class CarAssets
 		}
 		Transform sfx = Obj("PathTest", Obj("Sfx", car.transform).transform).transform;
 		foreach (string s in new[] { "brakeSfx", "brakeRollSfx", "suspSfx" }) Audio(s, sfx).playOnAwake = false;
-		PartScript m = Box("Middle2", car.transform, Vector3.zero, "czesc", false).AddComponent<PartScript>();
-		m.saveAsItem = "Middle2"; m.condition = 1; m.path = m.text = m.sendMessage = "";
-		m.unblockOnUnmount = new PartScript[0]; m.unblockAmountLookup = new float[0]; m.enableOnUnmount = new GameObject[0]; m.MountObjects = new MountObject[0];
+		PartScript m = AddPart(Box("Middle2", car.transform, Vector3.zero, "czesc", false));
+		m.saveAsItem = "Middle2"; m.condition = 1;
 	}
 }

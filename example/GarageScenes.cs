@@ -1,6 +1,5 @@
 // The garage scenes (garaz1..3) built in code with the objects the garage scripts look up or read,
 // and the entry points Scenes.RegisterAll calls (test scenes in TestScenes.cs).
-using System;
 using UnityEngine;
 using static Scenes;
 
@@ -113,8 +112,7 @@ public static partial class GarageScenes
 		tut.stageAction = Stages(tp, "Tutorial0_", 3);
 		tut.stageAction1 = Stages(tp, "Tutorial1_", 8);
 		GameObject other = Panel("TutorialOther0", tp, "Select a part to unmount it.");
-		other.transform.FindChild("OK").gameObject.AddComponent<NGUISendMessageOnClick_Int>().SendMessageFunct = "ChangeMode";
-		other.transform.FindChild("OK").GetComponent<NGUISendMessageOnClick_Int>().SendMessageParam = 18;
+		SendInt(other.transform.FindChild("OK").gameObject, null, "ChangeMode", 18);
 		tut.otherTutorials = new[] { other };
 
 		// Test starts (GameScript.StartTest), developer buttons.
@@ -163,7 +161,7 @@ public static partial class GarageScenes
 		return s;
 	}
 
-	// What GameScript reads (see /tmp/notes/garage-scene.md) and the buttons that send it messages.
+	// What GameScript reads and the buttons that send it messages.
 	static void BuildGameScriptObjects(GameObject main, Transform ui, Camera cam, Transform camTarget, Podnosnik lift, PuszkaWlewOleju oil, ChipTuningGame chip)
 	{
 		GameScript gs = main.GetComponent<GameScript>();
@@ -198,25 +196,10 @@ public static partial class GarageScenes
 		// Tool buttons: ChangeMode 0 garage, 1 examine, 2 unmount, 3 mount; shop, repair, chip tuning (mode 7).
 		string[] modes = { "Garage", "Examine", "Unmount", "Mount" };
 		for (int i = 0; i < modes.Length; i++) SendButtonInt("Mode " + modes[i], ui, null, "ChangeMode", i);
-		Panels(Button("ShopButton", ui, typeof(NGUIChangePanelsOnClick)), books.parent.gameObject);
-		GameObject rep = Button("RepairButton", ui, typeof(NGUIChangePanelsOnClick));
-		Panels(rep, ui.FindChild("RepairPanel").gameObject);
-		NGUISendMessageOnClick r = rep.AddComponent<NGUISendMessageOnClick>();
-		r.obj = main; r.SendMessageFunct = "MakeInventoryRepair"; r.SendMessageParam = "";
-		GameObject ct = Button("ChipTuningButton", ui, typeof(NGUIChangePanelsOnClick));
-		Panels(ct, chip.gameObject);
-		NGUISendMessageOnClick_Int m7 = ct.AddComponent<NGUISendMessageOnClick_Int>();
-		m7.SendMessageFunct = "ChangeMode"; m7.SendMessageParam = 7;
-		NGUISendMessageOnClick_Int m0 = chip.transform.FindChild("Save").gameObject.AddComponent<NGUISendMessageOnClick_Int>();
-		m0.SendMessageFunct = "ChangeMode"; m0.SendMessageParam = 0;
-		foreach (string p in new[] { "Shop", "RepairPanel" }) Panels(Button("Close", ui.FindChild(p), typeof(NGUIChangePanelsOnClick)), null, ui.FindChild(p).gameObject);
-	}
-
-	static void Panels(GameObject button, GameObject enable, GameObject disable = null)
-	{
-		NGUIChangePanelsOnClick c = button.GetComponent<NGUIChangePanelsOnClick>();
-		c.EnablePanels = enable ? new[] { enable } : new GameObject[0];
-		c.DisablePanels = disable ? new[] { disable } : new GameObject[0];
-		c.SendMessageFunct = c.SendMessageParam = "";
+		PanelButton("ShopButton", ui, books.parent.gameObject, null);
+		Send(PanelButton("RepairButton", ui, ui.FindChild("RepairPanel").gameObject, null).gameObject, main, "MakeInventoryRepair");
+		SendInt(PanelButton("ChipTuningButton", ui, chip.gameObject, null).gameObject, null, "ChangeMode", 7);
+		SendInt(chip.transform.FindChild("Save").gameObject, null, "ChangeMode", 0);
+		foreach (string p in new[] { "Shop", "RepairPanel" }) PanelButton("Close", ui.FindChild(p), null, ui.FindChild(p).gameObject);
 	}
 }

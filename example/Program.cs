@@ -16,11 +16,13 @@ public static class Program
 		string line;
 		while (!Engine.quitRequested && (line = Console.ReadLine()) != null)
 		{
-			if (line.IndexOf(" #") >= 0) line = line.Substring(0, line.IndexOf(" #"));
-			string[] w = line.Trim().Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
+			int comment = line.IndexOf(" #");
+			if (comment >= 0) line = line.Substring(0, comment);
+			line = line.Trim();
+			string[] w = line.Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
 			if (w.Length == 0 || w[0].StartsWith("#")) continue;
 			if (w[0] == "quit") break;
-			try { Run(w, line.Trim().Substring(w[0].Length).Trim()); }
+			try { Run(w, line.Substring(w[0].Length).Trim()); }
 			catch (Exception e) { Console.WriteLine("error: " + e.Message); }
 		}
 	}

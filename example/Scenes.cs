@@ -13,7 +13,7 @@ public static class Scenes
 		Engine.AddScene("intro", BuildIntro);
 		Engine.AddScene("menu", BuildMenu);
 		Engine.AddScene("loading", BuildLoading);
-		foreach (string g in new[] { "garaz1", "garaz2", "garaz3" }) { string n = g; Engine.AddScene(n, () => GarageScenes.BuildGarage(n)); }
+		foreach (string g in new[] { "garaz1", "garaz2", "garaz3" }) Engine.AddScene(g, () => GarageScenes.BuildGarage(g));
 		Engine.AddScene("testdrive", GarageScenes.BuildTestDrive);
 		Engine.AddScene("pathtest", GarageScenes.BuildPathTest);
 		Engine.AddScene("dyno", GarageScenes.BuildDyno);
@@ -104,9 +104,9 @@ public static class Scenes
 		set.menu = true;
 		set.menuControl = mc;
 		Transform opt = Panel("OptionsPanel", ui);
-		ChangePanels("Video", opt, "VideoSettings");
-		ChangePanels("Audio", opt, "AudiSettings");
-		ChangePanels("Other", opt, "OtherSettings");
+		PanelButton("Video", opt, null, null, "VideoSettings");
+		PanelButton("Audio", opt, null, null, "AudiSettings");
+		PanelButton("Other", opt, null, null, "OtherSettings");
 		SendButton("Back", opt, ms, "OptionsToMenu");
 		mc.guiOptionsPanel = opt.gameObject;
 
@@ -200,14 +200,6 @@ public static class Scenes
 		return go.transform;
 	}
 
-	// An options button: NGUIChangePanelsOnClick sending funct to the GameSettings object.
-	static void ChangePanels(string name, Transform parent, string funct)
-	{
-		NGUIChangePanelsOnClick c = Get<NGUIChangePanelsOnClick>(Button(name, parent));
-		c.DisablePanels = new GameObject[0]; c.EnablePanels = new GameObject[0];
-		c.SendMessageFunct = funct; c.SendMessageParam = "";
-	}
-
 	// "Save" calls the GameSettings save; "Cancel" fades the options back in and closes the window.
 	static void SettingsButtons(Transform window, GameObject gs, string save, GameObject ms)
 	{
@@ -218,12 +210,9 @@ public static class Scenes
 	// "Back": shows the play panel, fades it in (FadeUpPlay) and closes this panel, in that order.
 	static void BackToPlay(Transform panel, GameObject ms, GameObject play)
 	{
-		NGUIChangePanelsOnClick c = Get<NGUIChangePanelsOnClick>(Button("Back", panel));
-		c.DisablePanels = new GameObject[0]; c.EnablePanels = new[] { play };
-		c.SendMessageFunct = "";
-		NGUISendMessageOnClick f = Get<NGUISendMessageOnClick>(c.gameObject);
-		f.obj = ms; f.SendMessageFunct = "FadeUpPlay"; f.SendMessageParam = "";
-		Get<ButtonDisableOnClick>(c.gameObject);
+		GameObject back = PanelButton("Back", panel, play, null).gameObject;
+		Send(back, ms, "FadeUpPlay");
+		back.AddComponent(typeof(ButtonDisableOnClick));
 	}
 
 	// A slider with a "Value" label showing sliderValue*mul+add (percent when mul is 100).
@@ -275,16 +264,38 @@ public static class Scenes
 	// A button sending funct(param) to target (null: GameScript's object) on click.
 	public static NGUISendMessageOnClick SendButton(string name, Transform parent, GameObject target, string funct, string param = "")
 	{
-		NGUISendMessageOnClick s = Get<NGUISendMessageOnClick>(Button(name, parent));
-		s.obj = target; s.SendMessageFunct = funct; s.SendMessageParam = param;
-		return s;
+		return Send(Button(name, parent), target, funct, param);
 	}
 
 	public static NGUISendMessageOnClick_Int SendButtonInt(string name, Transform parent, GameObject target, string funct, int param)
 	{
-		NGUISendMessageOnClick_Int s = Get<NGUISendMessageOnClick_Int>(Button(name, parent));
+		return SendInt(Button(name, parent), target, funct, param);
+	}
+
+	// The same on a button that is already there (its other click components act first).
+	public static NGUISendMessageOnClick Send(GameObject button, GameObject target, string funct, string param = "")
+	{
+		NGUISendMessageOnClick s = button.AddComponent<NGUISendMessageOnClick>();
 		s.obj = target; s.SendMessageFunct = funct; s.SendMessageParam = param;
 		return s;
+	}
+
+	public static NGUISendMessageOnClick_Int SendInt(GameObject button, GameObject target, string funct, int param)
+	{
+		NGUISendMessageOnClick_Int s = button.AddComponent<NGUISendMessageOnClick_Int>();
+		s.obj = target; s.SendMessageFunct = funct; s.SendMessageParam = param;
+		return s;
+	}
+
+	// A button switching panels (NGUIChangePanelsOnClick): enable shown, disable hidden (null: none), after
+	// sending funct (if any) to the GameSettings object.
+	public static NGUIChangePanelsOnClick PanelButton(string name, Transform parent, GameObject enable, GameObject disable, string funct = "")
+	{
+		NGUIChangePanelsOnClick c = Get<NGUIChangePanelsOnClick>(Button(name, parent));
+		c.EnablePanels = enable ? new[] { enable } : new GameObject[0];
+		c.DisablePanels = disable ? new[] { disable } : new GameObject[0];
+		c.SendMessageFunct = funct; c.SendMessageParam = "";
+		return c;
 	}
 
 	public static UIPopupList Popup(string name, Transform parent, params string[] items)

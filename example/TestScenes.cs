@@ -1,6 +1,5 @@
-// The additive test scenes (testdrive, pathtest, dyno) started from the garage by GameScript.StartTest
-// (see /tmp/notes/test-scenes.md): each with its own Main Camera.
-using System;
+// The additive test scenes (testdrive, pathtest, dyno) started from the garage by GameScript.StartTest,
+// each with its own Main Camera.
 using UnityEngine;
 using static Scenes;
 

@@ -119,7 +119,7 @@ public class GameScript : MonoBehaviour
 		if (!car) yield break;
 		foreach (Renderer r in car.GetComponentsInChildren<Renderer>(true))
 			foreach (Material m in r.materials)
-				if (m.name.Split(' ')[0] == "lakier")
+				if (IsPaint(m))
 				{
 					m.color = c;
 					m.SetFloat("_Gloss", m.GetFloat("_Gloss") * cond);
@@ -130,7 +130,7 @@ public class GameScript : MonoBehaviour
 
 	public virtual void SetRandomCondition(float g)
 	{
-		foreach (PartScript p in CarParts()) p.SetCondition(Mathf.Clamp01(Random.Range(g, g + 0.04f)));
+		foreach (PartScript p in CarParts()) p.SetCondition(Random.Range(g, g + 0.04f)); // SetCondition clamps to 0..1
 	}
 
 	public virtual float CheckCarGlobalCondition()
@@ -166,7 +166,13 @@ public class GameScript : MonoBehaviour
 	{
 		if (car)
 			foreach (Renderer r in car.GetComponentsInChildren<Renderer>(true))
-				if (r.sharedMaterial && r.sharedMaterial.name.Split(' ')[0] == "lakier") r.enabled = on;
+				if (IsPaint(r.sharedMaterial)) r.enabled = on;
+	}
+
+	// the car's paint: materials named "lakier ..."
+	static bool IsPaint(Material m)
+	{
+		return m && m.name.Split(' ')[0] == "lakier";
 	}
 
 	public virtual IEnumerator SwitchDoor()

@@ -56,17 +56,20 @@ public class MountObject : MonoBehaviour
 
 	public virtual void SetFullUnmountPosition()
 	{
-		StopAllCoroutines();
-		turning = prepared = canBeUnmount = false;
-		mountState = 0;
-		Place();
+		SetFullPosition(0);
 	}
 
 	public virtual void SetFullMountPosition()
 	{
+		SetFullPosition(1);
+	}
+
+	// stops a turn and puts the bolt straight at state (0 out, 1 in)
+	public virtual void SetFullPosition(float state)
+	{
 		StopAllCoroutines();
 		turning = prepared = canBeUnmount = false;
-		mountState = 1;
+		mountState = state;
 		Place();
 	}
 
