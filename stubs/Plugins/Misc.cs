@@ -1,7 +1,5 @@
 // Stand-in for small outside assets the scripts call: PlayerPrefsX, ColorHSV, CameraFade, HighlightableObject,
 // MyLog, SmoothFollow, CameraPathAnimator and the image effects SSAOEffect and REDDOT_digitalInterference_PostProcess (plain state).
-using System;
-using System.Collections.Generic;
 using UnityEngine;
 
 // Bools (1/0) and ints over PlayerPrefs.
@@ -13,13 +11,12 @@ public static class PlayerPrefsX
 	public static int GetInt(string name, int defaultValue) { return PlayerPrefs.GetInt(name, defaultValue); }
 }
 
-// A colour as hue (degrees), saturation, value and alpha.
+// An opaque colour as hue (degrees), saturation and value.
 public struct ColorHSV
 {
-	public float h, s, v, a;
+	public float h, s, v;
 
-	public ColorHSV(float h, float s, float v) : this(h, s, v, 1f) { }
-	public ColorHSV(float h, float s, float v, float a) { this.h = h; this.s = s; this.v = v; this.a = a; }
+	public ColorHSV(float h, float s, float v) { this.h = h; this.s = s; this.v = v; }
 
 	public Color ToColor()
 	{
@@ -28,12 +25,12 @@ public struct ColorHSV
 		float f = hh - Mathf.Floor(hh), p = v * (1f - s), q = v * (1f - s * f), t = v * (1f - s * (1f - f));
 		switch (sector)
 		{
-			case 0: return new Color(v, t, p, a);
-			case 1: return new Color(q, v, p, a);
-			case 2: return new Color(p, v, t, a);
-			case 3: return new Color(p, q, v, a);
-			case 4: return new Color(t, p, v, a);
-			default: return new Color(v, p, q, a);
+			case 0: return new Color(v, t, p);
+			case 1: return new Color(q, v, p);
+			case 2: return new Color(p, v, t);
+			case 3: return new Color(p, q, v);
+			case 4: return new Color(t, p, v);
+			default: return new Color(v, p, q);
 		}
 	}
 }
@@ -49,13 +46,12 @@ public class CameraFade : MonoBehaviour
 
 	public void SetScreenOverlayColor(Color color)
 	{
-		currentScreenOverlayColor = mTarget = color;
+		currentScreenOverlayColor = color;
 		FadeComplete = true;
 	}
 
 	public void StartFade(Color newScreenOverlayColor, float fadeDuration)
 	{
-		if (fadeDuration <= 0f) { SetScreenOverlayColor(newScreenOverlayColor); return; }
 		mFrom = currentScreenOverlayColor;
 		mTarget = newScreenOverlayColor;
 		mDuration = fadeDuration;
@@ -73,30 +69,23 @@ public class CameraFade : MonoBehaviour
 }
 
 // Highlight state: On(color) highlights for the frame it is called in; the constant highlight is switched
-// on and off (fading over transitionTime, or at once); Off ends both. highlighted/highlightColor tell the last frame's state.
+// on and off (fading over 0.25 s, or at once); Off ends both. highlighted tells the last frame's state (nothing is drawn).
 public class HighlightableObject : MonoBehaviour
 {
-	public float transitionTime = 0.25f;
-	public Color constantColor = Color.yellow;
 	public bool highlighted;
-	public Color highlightColor;
 	public float constantValue;
-	public Renderer[] renderers;
 	bool mOnce, mConstant;
-	Color mOnceColor;
 
-	public void Awake() { ReinitMaterials(); }
-	public void ReinitMaterials() { renderers = GetComponentsInChildren<Renderer>(); }
-	public void On(Color color) { mOnce = true; mOnceColor = color; }
+	public void ReinitMaterials() { }
+	public void On(Color color) { mOnce = true; }
 	public void ConstantSwitch() { mConstant = !mConstant; }
 	public void ConstantSwitchImmediate() { mConstant = !mConstant; constantValue = mConstant ? 1f : 0f; }
 	public void Off() { mOnce = false; mConstant = false; constantValue = 0f; }
 
 	public void LateUpdate()
 	{
-		constantValue = Mathf.MoveTowards(constantValue, mConstant ? 1f : 0f, transitionTime > 0f ? Time.deltaTime / transitionTime : 1f);
+		constantValue = Mathf.MoveTowards(constantValue, mConstant ? 1f : 0f, Time.deltaTime / 0.25f);
 		highlighted = mOnce || constantValue > 0f;
-		highlightColor = mOnce ? mOnceColor : new Color(constantColor.r, constantColor.g, constantColor.b, constantColor.a * constantValue);
 		mOnce = false;
 	}
 }
@@ -112,7 +101,7 @@ public static class MyLog
 public class SmoothFollow : MonoBehaviour
 {
 	public Transform target;
-	public float distance = 10f, height = 5f, heightDamping = 2f, rotationDamping = 3f;
+	const float distance = 10f, height = 5f, heightDamping = 2f, rotationDamping = 3f;
 
 	public void LateUpdate()
 	{
@@ -130,7 +119,8 @@ public class SmoothFollow : MonoBehaviour
 // back in mode 1, until an end or Pause. Messages: Play, Pause, ChangeMode(int).
 public class CameraPathAnimator : MonoBehaviour
 {
-	public float pathTime = 1.5f, percentage;
+	const float pathTime = 1.5f;
+	public float percentage;
 	public int mode;
 	public bool isPlaying;
 

@@ -1,5 +1,4 @@
 // Stand-in for the NGUI UI package (outside asset): the widgets and helpers the scripts call, as plain state (nothing drawn).
-using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
@@ -8,7 +7,6 @@ using Object = UnityEngine.Object;
 public class UIWidget : MonoBehaviour
 {
 	public Color color = Color.white;
-	public float alpha { get { return color.a; } set { Color c = color; c.a = Mathf.Clamp01(value); color = c; } }
 }
 
 public class UILabel : UIWidget
@@ -18,13 +16,11 @@ public class UILabel : UIWidget
 
 public class UISprite : UIWidget
 {
-	public string spriteName;
 }
 
 public class UITexture : UIWidget
 {
 	public Texture mainTexture;
-	public Material material;
 	public Rect uvRect = new Rect(0f, 0f, 1f, 1f);
 }
 
@@ -67,30 +63,20 @@ public class UIInput : MonoBehaviour
 	public string text { get { return mText; } set { mText = value ?? ""; if (label) label.text = mText; } }
 }
 
-// Lays its children out in cells, in name order, on Start and whenever repositionNow is set.
+// Lays its active children out in a row of 200-wide cells, in name order, on Start and whenever repositionNow is set.
 public class UIGrid : MonoBehaviour
 {
-	public enum Arrangement { Horizontal, Vertical }
-	public Arrangement arrangement;
-	public int maxPerLine;
-	public float cellWidth = 200f, cellHeight = 200f;
-	public bool sorted = true, hideInactive = true;
 	public bool repositionNow;
 
 	public void Start() { Reposition(); }
 	public void Update() { if (repositionNow) { repositionNow = false; Reposition(); } }
 
-	public void Reposition()
+	void Reposition()
 	{
 		List<Transform> list = new List<Transform>();
-		foreach (Transform t in transform) if (!hideInactive || t.gameObject.activeSelf) list.Add(t);
-		if (sorted) list.Sort((a, b) => string.CompareOrdinal(a.name, b.name));
-		for (int i = 0; i < list.Count; i++)
-		{
-			int line = maxPerLine > 0 ? i / maxPerLine : 0, cell = maxPerLine > 0 ? i % maxPerLine : i;
-			if (arrangement == Arrangement.Vertical) { int s = line; line = cell; cell = s; }
-			list[i].localPosition = new Vector3(cell * cellWidth, -line * cellHeight, list[i].localPosition.z);
-		}
+		foreach (Transform t in transform) if (t.gameObject.activeSelf) list.Add(t);
+		list.Sort((a, b) => string.CompareOrdinal(a.name, b.name));
+		for (int i = 0; i < list.Count; i++) list[i].localPosition = new Vector3(i * 200f, 0f, list[i].localPosition.z);
 	}
 }
 
@@ -126,7 +112,7 @@ public class UIEventListener : MonoBehaviour
 public class Localization : MonoBehaviour
 {
 	static Localization mInstance;
-	public string startingLanguage = "English";
+	const string startingLanguage = "English";
 	public TextAsset[] languages;
 	Dictionary<string, string> mDictionary = new Dictionary<string, string>();
 	string mLanguage;
@@ -180,7 +166,7 @@ public class Localization : MonoBehaviour
 				if (line.StartsWith("//") || eq < 1) continue;
 				mDictionary[line.Substring(0, eq).Trim()] = line.Substring(eq + 1).Trim().Replace("\\n", "\n");
 			}
-			foreach (UILocalize l in Object.FindObjectsOfType(typeof(UILocalize))) l.SendMessage("OnLocalize", this, SendMessageOptions.DontRequireReceiver);
+			foreach (UILocalize l in Object.FindObjectsOfType(typeof(UILocalize))) l.gameObject.SendMessage("OnLocalize", this, SendMessageOptions.DontRequireReceiver);
 		}
 	}
 
@@ -252,13 +238,12 @@ public static class NGUITools
 	}
 }
 
-// A tween over Time: factor runs 0..1 over duration (forward) or back, then the tween disables itself.
+// A tween over Time: factor runs 0..1 over 1 s (forward) or back, then the tween disables itself.
 public abstract class UITweener : MonoBehaviour
 {
-	public float duration = 1f, delay;
-	float mFactor, mDir = 1f, mWait;
+	float mFactor, mDir = 1f;
 
-	public void Reset() { mFactor = mDir < 0f ? 1f : 0f; mWait = delay; Apply(mFactor); }
+	public void Reset() { mFactor = mDir < 0f ? 1f : 0f; Apply(mFactor); }
 
 	public void Play(bool forward)
 	{
@@ -268,40 +253,31 @@ public abstract class UITweener : MonoBehaviour
 
 	public void Update()
 	{
-		if (mWait > 1e-4f) { mWait -= Time.deltaTime; return; }
-		mFactor = Mathf.Clamp01(mFactor + mDir * (duration > 0f ? Time.deltaTime / duration : 1f));
+		mFactor = Mathf.Clamp01(mFactor + mDir * Time.deltaTime);
 		if (mFactor > 0.9999f) mFactor = 1f; else if (mFactor < 1e-4f) mFactor = 0f;
 		Apply(mFactor);
 		if (mFactor == (mDir > 0f ? 1f : 0f)) enabled = false;
 	}
 
-	protected abstract void Apply(float f);
+	protected virtual void Apply(float f) { }
 }
 
 public class TweenScale : UITweener
 {
-	public Vector3 from = Vector3.one, to = Vector3.one;
-	protected override void Apply(float f) { transform.localScale = Vector3.Lerp(from, to, f); }
+	public Vector3 from = Vector3.one;
+	protected override void Apply(float f) { transform.localScale = Vector3.Lerp(from, Vector3.one, f); }
 }
 
-// Fades the UIWidget, or else the UIPanel, on its object.
+// Only looked up by the scripts (no scene has one), so it tweens nothing.
 public class TweenAlpha : UITweener
 {
-	public float from = 1f, to = 1f;
-	protected override void Apply(float f)
-	{
-		float a = Mathf.Lerp(from, to, f);
-		UIWidget w = GetComponent<UIWidget>();
-		if (w) w.alpha = a;
-		else { UIPanel p = GetComponent<UIPanel>(); if (p) p.alpha = a; }
-	}
 }
 
 // Fades its UIPanel in, or out and then deactivates the panel's content (the children it had active), so that the
 // panel itself still receives the next FadeUp message; FadeUp wakes that content first. A newer fade ends an older one.
 public class UIPanelAlpha : MonoBehaviour
 {
-	public float duration = 0.5f;
+	const float duration = 0.5f;
 	int mRun;
 	List<GameObject> mHidden = new List<GameObject>();
 

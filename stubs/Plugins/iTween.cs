@@ -14,7 +14,7 @@ public class iTween : MonoBehaviour
 	Color[] fromC, toC;
 	Material[] mats;
 	AudioSource src;
-	float fromVol, toVol, fromPitch, toPitch;
+	float fromVol, toVol;
 
 	public static Hashtable Hash(params object[] args)
 	{
@@ -33,47 +33,38 @@ public class iTween : MonoBehaviour
 	{
 		if (!target) return;
 		Launch(target, args, "color", "to");
-		if (!args.ContainsKey("includechildren") || (bool)args["includechildren"])
-			foreach (Transform c in target.transform) { Hashtable a = new Hashtable(args); a["includechildren"] = true; ColorTo(c.gameObject, a); }
+		foreach (Transform c in target.transform) ColorTo(c.gameObject, args);
 	}
 
 	// Stops (and removes) every tween on target.
 	public static void Stop(GameObject target)
 	{
-		if (!target) return;
-		foreach (iTween t in target.GetComponents<iTween>()) t.Finish(false);
+		foreach (iTween t in target.GetComponents<iTween>()) t.Finish();
 	}
 
+	// args come from Hash (keys in lower case).
 	static void Launch(GameObject target, Hashtable args, string kind, string method)
 	{
 		if (!target) return;
 		iTween t = target.AddComponent<iTween>();
-		t.kind = kind; t.method = method; t.args = new Hashtable();
-		foreach (DictionaryEntry e in args) t.args[e.Key.ToString().ToLowerInvariant()] = e.Value;
+		t.kind = kind; t.method = method; t.args = args;
 		t.delay = t.F("delay", 0f);
 		t.time = t.F("time", 1f);
-		t.local = t.args.ContainsKey("islocal") && (bool)t.args["islocal"];
+		t.local = args.ContainsKey("islocal") && (bool)args["islocal"];
 	}
 
 	float F(string key, float def) { return args.ContainsKey(key) ? Convert.ToSingle(args[key]) : def; }
 
-	Vector3 Vec(Vector3 cur, string whole)
-	{
-		if (args.ContainsKey(whole)) return (Vector3)args[whole];
-		return new Vector3(F("x", cur.x), F("y", cur.y), F("z", cur.z));
-	}
-
 	void Begin()
 	{
 		started = true;
-		foreach (iTween o in GetComponents<iTween>()) if (o != this && o.kind == kind && o.started && o.enabled) o.Finish(false);
+		foreach (iTween o in gameObject.GetComponents<iTween>()) if (o != this && o.kind == kind && o.started && o.enabled) o.Finish();
 		if (kind == "move")
 		{
-			Vector3 cur = local ? transform.localPosition : transform.position;
-			fromV = cur; toV = Vec(cur, "position");
+			fromV = local ? transform.localPosition : transform.position; toV = (Vector3)args["position"];
 			if (method == "from") { Vector3 s = fromV; fromV = toV; toV = s; }
 		}
-		else if (kind == "scale") { fromV = transform.localScale; toV = Vec(fromV, "scale"); }
+		else if (kind == "scale") { fromV = transform.localScale; toV = new Vector3(F("x", fromV.x), F("y", fromV.y), F("z", fromV.z)); }
 		else if (kind == "color")
 		{
 			mats = renderer ? renderer.materials : new Material[0];
@@ -81,14 +72,13 @@ public class iTween : MonoBehaviour
 			for (int i = 0; i < mats.Length; i++)
 			{
 				Color c = fromC[i] = mats[i].color;
-				if (args.ContainsKey("color")) c = (Color)args["color"];
 				toC[i] = new Color(F("r", c.r), F("g", c.g), F("b", c.b), F("a", c.a));
 			}
 		}
 		else if (kind == "audio")
 		{
 			src = audio;
-			if (src) { fromVol = src.volume; fromPitch = src.pitch; toVol = F("volume", fromVol); toPitch = F("pitch", fromPitch); }
+			if (src) { fromVol = src.volume; toVol = F("volume", fromVol); }
 		}
 	}
 
@@ -102,7 +92,7 @@ public class iTween : MonoBehaviour
 		}
 		else if (kind == "scale") transform.localScale = fromV + (toV - fromV) * e;
 		else if (kind == "color") for (int i = 0; i < mats.Length; i++) mats[i].color = fromC[i] + (toC[i] - fromC[i]) * e;
-		else if (kind == "audio" && src) { src.volume = fromVol + (toVol - fromVol) * e; src.pitch = fromPitch + (toPitch - fromPitch) * e; }
+		else if (kind == "audio" && src) src.volume = fromVol + (toVol - fromVol) * e;
 	}
 
 	public void Update()
@@ -110,20 +100,15 @@ public class iTween : MonoBehaviour
 		elapsed += Time.deltaTime;
 		if (elapsed < delay - 1e-4f) return;
 		if (!started) Begin();
-		float t = time > 0f && elapsed - delay < time - 1e-4f ? Mathf.Clamp01((elapsed - delay) / time) : 1f;
+		float t = elapsed - delay < time - 1e-4f ? Mathf.Clamp01((elapsed - delay) / time) : 1f;
 		Apply(t);
-		if (t >= 1f) Finish(true);
+		if (t >= 1f) Finish();
 	}
 
-	void Finish(bool complete)
+	void Finish()
 	{
 		enabled = false;
-		kind = null;
 		Destroy(this);
-		if (!complete || !args.ContainsKey("oncomplete")) return;
-		GameObject to = args.ContainsKey("oncompletetarget") ? (GameObject)args["oncompletetarget"] : gameObject;
-		if (args.ContainsKey("oncompleteparams")) to.SendMessage(args["oncomplete"].ToString(), args["oncompleteparams"], SendMessageOptions.DontRequireReceiver);
-		else to.SendMessage(args["oncomplete"].ToString(), SendMessageOptions.DontRequireReceiver);
 	}
 
 	static float Ease(string type, float t)
@@ -131,7 +116,6 @@ public class iTween : MonoBehaviour
 		switch (type.ToLowerInvariant())
 		{
 			case "linear": return t;
-			case "easeinoutsine": return easeInOutSine(0f, 1f, t);
 			// A damped overshoot that settles on the target.
 			case "spring": return 1f - Mathf.Cos(t * Mathf.PI * 2.5f) * (1f - t) * (1f - t);
 			default: return t >= 1f ? 1f : 1f - Mathf.Pow(2f, -10f * t);

@@ -22,13 +22,13 @@ namespace UnityEngine
 		static readonly Dictionary<string, Object> assets = new Dictionary<string, Object>();
 		static readonly List<Coroutine> coroutines = new List<Coroutine>();
 		static readonly List<Inv> invokes = new List<Inv>();
-		static readonly List<(Object o, double due)> destroys = new List<(Object, double)>();
-		static readonly List<(int index, bool additive, AsyncOperation op)> loads = new List<(int, bool, AsyncOperation)>();
+		static readonly List<Object> destroys = new List<Object>(); // destroyed at the end of the frame
+		static readonly List<(int index, bool additive)> loads = new List<(int, bool)>();
 		static readonly List<GameObject> pending = new List<GameObject>();
-		static int loading, phase = -1;
+		static int loading;
 		internal static int frame;
 		internal static double time, realTime;
-		static bool inStep;
+		static bool inStep, endOfFrame;
 		class Inv { public MonoBehaviour b; public string m; public double due; public float rate; }
 
 		public static void Reset(string persistentDataPath)
@@ -37,7 +37,7 @@ namespace UnityEngine
 				foreach (Transform t in g.transform.SelfAndDescendants()) { t.gameObject.destroyed = true; foreach (Component c in t.gameObject.components) c.destroyed = true; }
 			foreach (Object a in assets.Values) a.destroyed = true;
 			objects.Clear(); scenes.Clear(); assets.Clear(); coroutines.Clear(); invokes.Clear(); destroys.Clear(); loads.Clear(); pending.Clear();
-			loading = 0; phase = -1; frame = 0; time = realTime = 0; inStep = false;
+			loading = frame = 0; time = realTime = 0; inStep = endOfFrame = false;
 			Time.timeScale = 1; Input.Clear(); RenderTexture.active = null; AudioListener.volume = 1; QualitySettings.Reset(); Screen.Reset();
 			pointerTarget = null; quitRequested = false; clickedButton = null; guiLabels.Clear(); exceptions.Clear();
 			Application.persistentDataPath = persistentDataPath; Application.loadedLevel = -1; Application.loadedLevelName = "";
@@ -68,14 +68,15 @@ namespace UnityEngine
 				frame++; time += 0.02 * Time.timeScale; realTime += 0.02;
 				try
 				{
-					Starts(); phase = 1; CallAll("FixedUpdate"); RunCoroutines(1);
-					Starts(); phase = 0; CallAll("Update"); RunInvokes(); RunCoroutines(0); CallAll("LateUpdate");
+					Starts(); CallAll("FixedUpdate");
+					Starts(); CallAll("Update"); RunInvokes(); RunCoroutines(false); CallAll("LateUpdate");
 					guiLabels.Clear(); CallAll("OnGUI");
-					phase = 2; RunCoroutines(2);
+					endOfFrame = true; RunCoroutines(true);
 				}
-				finally { phase = -1; inStep = false; }
-				foreach (var d in destroys.ToList()) if (d.due <= time + 1e-6) { destroys.Remove(d); if (d.o) DestroyNow(d.o); }
-				while (loads.Count > 0) { var l = loads[0]; loads.RemoveAt(0); Load(l.index, l.additive, l.op); }
+				finally { inStep = endOfFrame = false; }
+				var ds = destroys.ToList(); destroys.Clear();
+				foreach (Object o in ds) if (o) DestroyNow(o);
+				while (loads.Count > 0) { var l = loads[0]; loads.RemoveAt(0); Load(l.index, l.additive); }
 				Input.EndFrame();
 			}
 		}
@@ -92,7 +93,6 @@ namespace UnityEngine
 			if (typeof(Component).IsAssignableFrom(t)) return gos.SelectMany(g => g.components).Where(c => t.IsInstanceOfType(c) && !c.destroyed);
 			return assets.Values.Where(t.IsInstanceOfType);
 		}
-		internal static Type FindType(string name) => AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(name) ?? a.GetType("UnityEngine." + name)).FirstOrDefault(x => x != null);
 
 		internal static void RefreshTree(GameObject g) { foreach (Transform t in g.transform.SelfAndDescendants()) Refresh(t.gameObject); }
 		// Brings Awake/OnEnable/OnDisable up to date with the object's activity (deferred while loading).
@@ -103,22 +103,21 @@ namespace UnityEngine
 			foreach (Behaviour b in g.components.OfType<Behaviour>().ToArray())
 			{
 				if (b.destroyed || (only != null && b != only)) continue;
-				bool act = g.activeInHierarchy;
-				if (act && !b.awoken) { b.awoken = true; Call(b, "Awake"); }
+				if (g.activeInHierarchy && !b.awoken) { b.awoken = true; Call(b, "Awake"); }
 				bool on = g.activeInHierarchy && b.enabledSelf && !b.destroyed;
 				if (on && !b.onEnabled) { b.onEnabled = true; Call(b, "OnEnable"); }
-				else if (!on && b.onEnabled) { b.onEnabled = false; Call(b, "OnDisable"); }
-				if (!g.activeInHierarchy && b is MonoBehaviour mb) StopCoroutines(mb, null);
+				else if (!on) Disable(b);
+				if (!g.activeInHierarchy && b is MonoBehaviour mb) StopCoroutines(mb);
 			}
 		}
 
-		internal static void QueueDestroy(Object o, float t) => destroys.Add((o, time + t));
+		internal static void QueueDestroy(Object o) => destroys.Add(o);
 		internal static void DestroyNow(Object o)
 		{
 			if (o is GameObject g)
 			{
 				var all = g.transform.SelfAndDescendants().Select(t => t.gameObject).ToList();
-				foreach (GameObject x in all) foreach (Behaviour b in x.components.OfType<Behaviour>().ToArray()) if (b.onEnabled) { b.onEnabled = false; Call(b, "OnDisable"); }
+				foreach (GameObject x in all) foreach (Behaviour b in x.components.OfType<Behaviour>().ToArray()) Disable(b);
 				foreach (GameObject x in all) foreach (Behaviour b in x.components.OfType<Behaviour>().ToArray()) if (b.awoken) Call(b, "OnDestroy");
 				g.transform.parentT?.children.Remove(g.transform);
 				g.transform.parentT = null;
@@ -133,7 +132,7 @@ namespace UnityEngine
 			{
 				if (c is Behaviour b)
 				{
-					if (b.onEnabled) { b.onEnabled = false; Call(b, "OnDisable"); }
+					Disable(b);
 					if (b.awoken) Call(b, "OnDestroy");
 				}
 				c.gameObject.components.Remove(c); c.destroyed = true;
@@ -141,19 +140,17 @@ namespace UnityEngine
 			}
 			else o.destroyed = true;
 		}
-		static void Forget(MonoBehaviour b) { StopCoroutines(b, null); invokes.RemoveAll(i => ReferenceEquals(i.b, b)); }
+		static void Disable(Behaviour b) { if (b.onEnabled) { b.onEnabled = false; Call(b, "OnDisable"); } }
+		static void Forget(MonoBehaviour b) { StopCoroutines(b); invokes.RemoveAll(i => ReferenceEquals(i.b, b)); }
 
 		// ---- scenes ----
 		internal static int SceneIndex(string name) => scenes.FindIndex(s => s.name == name);
-		internal static string SceneName(int i) => i >= 0 && i < scenes.Count ? scenes[i].name : null;
-		internal static AsyncOperation LoadLevel(int index, bool additive)
+		internal static void LoadLevel(int index, bool additive)
 		{
-			var op = new AsyncOperation();
-			if (index < 0 || index >= scenes.Count) { Debug.LogError("Level (" + index + ") couldn't be loaded because it has not been added to the build settings."); op.isDone = true; return op; }
-			if (inStep) loads.Add((index, additive, op)); else Load(index, additive, op);
-			return op;
+			if (index < 0 || index >= scenes.Count) Debug.LogError("Level (" + index + ") couldn't be loaded because it has not been added to the build settings.");
+			else if (inStep) loads.Add((index, additive)); else Load(index, additive);
 		}
-		static void Load(int index, bool additive, AsyncOperation op)
+		static void Load(int index, bool additive)
 		{
 			if (!additive)
 				foreach (GameObject g in objects.Where(g => g.transform.parentT == null && !g.keep && !g.destroyed).ToList()) DestroyNow(g);
@@ -161,7 +158,6 @@ namespace UnityEngine
 			BeginLoad();
 			try { scenes[index].build(); }
 			finally { EndLoad(); }
-			op.isDone = true;
 		}
 
 		// ---- reflection calls ----
@@ -197,11 +193,11 @@ namespace UnityEngine
 				return null;
 			}
 		}
-		// Calls a method by name (any access level) if present; a 1-argument version is used when a value is given.
-		internal static object Call(Component c, string name, object value = null, bool allowArg = false)
+		// Calls a method without parameters by name (any access level) if present.
+		internal static object Call(Component c, string name)
 		{
-			MethodInfo m = (value != null && allowArg ? Find(c.GetType(), name, 1, value.GetType()) : null) ?? Find(c.GetType(), name, 0) ?? (allowArg ? Find(c.GetType(), name, 1) : null);
-			return m == null ? null : Invoke(c, m, value);
+			MethodInfo m = Find(c.GetType(), name, 0);
+			return m == null ? null : Invoke(c, m, null);
 		}
 		internal static void Message(IEnumerable<GameObject> targets, string name, object value, SendMessageOptions o)
 		{
@@ -216,7 +212,7 @@ namespace UnityEngine
 					MethodInfo m = (value != null ? Find(c.GetType(), name, 1, value.GetType()) : null) ?? Find(c.GetType(), name, 0) ?? Find(c.GetType(), name, 1);
 					if (m == null) continue;
 					any = true;
-					if (Invoke(c, m, value) is IEnumerator e && c is MonoBehaviour mb) StartCoroutine(mb, e, name);
+					if (Invoke(c, m, value) is IEnumerator e && c is MonoBehaviour mb) StartCoroutine(mb, e);
 				}
 			}
 			if (!any && anyActive && o == SendMessageOptions.RequireReceiver)
@@ -227,7 +223,7 @@ namespace UnityEngine
 		static void CallAll(string name)
 		{
 			foreach (MonoBehaviour b in Active())
-				if (b.onEnabled && !b.destroyed && Find(b.GetType(), name, 0) != null) Call(b, name, null, false);
+				if (b.onEnabled && !b.destroyed) Call(b, name);
 		}
 		static void Starts()
 		{
@@ -235,20 +231,19 @@ namespace UnityEngine
 				if (!b.started && b.onEnabled && !b.destroyed)
 				{
 					b.started = true;
-					if (Call(b, "Start", null, false) is IEnumerator e) StartCoroutine(b, e, "Start");
+					if (Call(b, "Start") is IEnumerator e) StartCoroutine(b, e);
 				}
 		}
 
 		// ---- coroutines ----
-		internal static Coroutine StartCoroutine(MonoBehaviour b, IEnumerator e, string method)
+		internal static Coroutine StartCoroutine(MonoBehaviour b, IEnumerator e)
 		{
-			if (e == null) return null;
 			if (!b.gameObject.activeInHierarchy || b.gameObject.asset)
 			{
 				Debug.LogError("Coroutine couldn't be started because the the game object '" + b.name + "' is inactive!");
 				return null;
 			}
-			var co = new Coroutine { owner = b, routine = e, method = method };
+			var co = new Coroutine { owner = b, routine = e };
 			coroutines.Add(co);
 			Advance(co);
 			return co;
@@ -266,45 +261,37 @@ namespace UnityEngine
 			if (co.done) return;
 			if (!more) { Finish(co); return; }
 			object y = co.routine.Current;
-			int f = frame, p = phase;
-			co.phase = 0; co.waitingOn = null;
+			int f = frame; bool eof = endOfFrame;
+			co.endOfFrame = y is WaitForEndOfFrame;
 			if (y is WaitForSeconds w) { double due = time + w.seconds; co.ready = () => time + 1e-5 >= due; }
-			else if (y is WaitForEndOfFrame) { co.phase = 2; co.ready = () => p != 2 || frame > f; }
-			else if (y is WaitForFixedUpdate) { co.phase = 1; co.ready = () => frame > f; }
-			else if (y is IEnumerator ie) { co.waitingOn = StartCoroutine(co.owner, ie, null); co.ready = () => co.waitingOn == null || co.waitingOn.done; }
-			else if (y is Coroutine c) { co.waitingOn = c; co.ready = () => c.done; }
+			else if (co.endOfFrame) co.ready = () => !eof || frame > f;
 			else if (y is WWW www) co.ready = () => www.isDone;
 			else if (y is AsyncOperation op) co.ready = () => op.isDone;
+			else if (y is IEnumerator ie) { Coroutine c = StartCoroutine(co.owner, ie); co.ready = () => c == null || c.done; }
+			else if (y is Coroutine c) co.ready = () => c.done;
 			else co.ready = () => frame > f;
-			if (co.waitingOn != null && co.waitingOn.done) Advance(co);
 		}
-		static void Finish(Coroutine co)
-		{
-			co.done = true; coroutines.Remove(co);
-			foreach (Coroutine w in coroutines.Where(x => x.waitingOn == co).ToList()) if (!w.done) Advance(w);
-		}
-		static void RunCoroutines(int p)
+		static void Finish(Coroutine co) { co.done = true; coroutines.Remove(co); }
+		static void RunCoroutines(bool eof)
 		{
 			foreach (Coroutine co in coroutines.ToList())
-				if (!co.done && co.phase == p && co.waitingOn == null && co.owner.gameObject.activeInHierarchy && co.ready()) Advance(co);
+				if (!co.done && co.endOfFrame == eof && co.owner.gameObject.activeInHierarchy && co.ready()) Advance(co);
 		}
-		internal static void StopCoroutines(MonoBehaviour b, object which)
+		internal static void StopCoroutines(MonoBehaviour b)
 		{
-			foreach (Coroutine co in coroutines.Where(c => ReferenceEquals(c.owner, b) && (which == null || (which is string s ? c.method == s : c.routine == which || c == which))).ToList())
-				Finish(co);
+			foreach (Coroutine co in coroutines.Where(c => ReferenceEquals(c.owner, b)).ToList()) Finish(co);
 		}
 
 		// ---- invokes ----
 		internal static void AddInvoke(MonoBehaviour b, string m, float t, float rate) => invokes.Add(new Inv { b = b, m = m, due = time + t, rate = rate });
 		internal static void CancelInvoke(MonoBehaviour b, string m) => invokes.RemoveAll(i => ReferenceEquals(i.b, b) && (m == null || i.m == m));
-		internal static bool IsInvoking(MonoBehaviour b, string m) => invokes.Any(i => ReferenceEquals(i.b, b) && (m == null || i.m == m));
 		static void RunInvokes()
 		{
 			foreach (Inv i in invokes.ToList())
 			{
 				if (!invokes.Contains(i) || !i.b.gameObject.activeInHierarchy || time + 1e-5 < i.due) continue;
 				if (i.rate > 0) i.due += i.rate; else invokes.Remove(i);
-				Call(i.b, i.m, null, false);
+				Call(i.b, i.m);
 			}
 		}
 	}

@@ -10,14 +10,11 @@ namespace UnityEngine
 {
 	public class Object
 	{
-		static int nextId;
 		internal bool destroyed;
-		internal int id = ++nextId;
 		string n = "";
 		public string name { get => GetName(); set => SetName(value); }
 		internal virtual string GetName() => n;
 		internal virtual void SetName(string v) => n = v;
-		public int GetInstanceID() => id;
 
 		static bool Alive(Object o) => o is not null && !o.destroyed;
 		public static implicit operator bool(Object o) => Alive(o);
@@ -30,11 +27,10 @@ namespace UnityEngine
 		}
 		public static bool operator !=(Object a, Object b) => !(a == b);
 		public override bool Equals(object o) => o is Object u ? this == u : o == null && !Alive(this);
-		public override int GetHashCode() => id;
+		public override int GetHashCode() => base.GetHashCode();
 		public override string ToString() => name + " (" + GetType().FullName + ")";
 
-		public static void Destroy(Object o) => Destroy(o, 0);
-		public static void Destroy(Object o, float t) { if (Alive(o)) Engine.QueueDestroy(o, t); }
+		public static void Destroy(Object o) { if (Alive(o)) Engine.QueueDestroy(o); }
 		public static void DestroyImmediate(Object o) { if (Alive(o)) Engine.DestroyNow(o); }
 		public static void DontDestroyOnLoad(Object o)
 		{
@@ -42,12 +38,10 @@ namespace UnityEngine
 			if (g) g.transform.root.gameObject.keep = true;
 		}
 
-		public static Object FindObjectOfType(Type t) => FindObjectsOfType(t).Cast<Object>().FirstOrDefault();
-		public static T FindObjectOfType<T>() where T : Object => (T)FindObjectOfType(typeof(T));
+		public static Object FindObjectOfType(Type t) => Engine.AllOfType(t, false).FirstOrDefault();
 		public static Object[] FindObjectsOfType(Type t) => ToArray(t, Engine.AllOfType(t, false));
-		public static T[] FindObjectsOfType<T>() where T : Object => (T[])FindObjectsOfType(typeof(T));
 		public static Object[] FindObjectsOfTypeAll(Type t) => ToArray(t, Engine.AllOfType(t, true));
-		internal static Object[] ToArray(Type t, IEnumerable<Object> items)
+		static Object[] ToArray(Type t, IEnumerable<Object> items)
 		{
 			var l = items.ToList(); Array a = Array.CreateInstance(t, l.Count);
 			for (int i = 0; i < l.Count; i++) a.SetValue(l[i], i);
@@ -56,17 +50,11 @@ namespace UnityEngine
 
 		public static Object Instantiate(Object original) => Clone(original, null, null);
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => Clone(original, position, rotation);
-		public static T Instantiate<T>(T original) where T : Object => (T)Clone(original, null, null);
 
 		static Object Clone(Object original, Vector3? pos, Quaternion? rot)
 		{
 			if (!Alive(original)) throw new ArgumentException("The Object you want to instantiate is null.");
-			GameObject src = original as GameObject ?? (original as Component)?.gameObject;
-			if (src is null)
-			{
-				Object c = original.CloneAsset(); c.destroyed = false; c.id = ++nextId; c.name = original.name + "(Clone)";
-				return c;
-			}
+			var src = (GameObject)original; // the scripts instantiate only GameObjects
 			var map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
 			var pairs = new List<(Component, Component)>();
 			Engine.BeginLoad();
@@ -77,7 +65,7 @@ namespace UnityEngine
 			t.localPosition = pos ?? src.transform.position; t.localRotation = rot ?? src.transform.rotation; t.localScale = src.transform.localScale;
 			Engine.RefreshTree(copy);
 			Engine.EndLoad();
-			return (Object)map[original];
+			return copy;
 		}
 
 		static GameObject CopyTree(GameObject src, Transform parent, Dictionary<object, object> map, List<(Component, Component)> pairs)
@@ -94,7 +82,6 @@ namespace UnityEngine
 			{
 				if (sc is Transform || sc.destroyed) continue;
 				var c = (Component)RuntimeHelpers.GetUninitializedObject(sc.GetType());
-				c.id = ++nextId;
 				g.Attach(c);
 				map[sc] = c; pairs.Add((sc, c));
 			}
@@ -139,9 +126,6 @@ namespace UnityEngine
 			}
 			return v;
 		}
-
-		internal virtual Object CloneAsset() => (Object)CloneShallow(this);
-		internal static object CloneShallow(object o) => typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(o, null);
 	}
 
 }
