@@ -88,6 +88,7 @@ public static partial class GarageScenes
 		Label("title", rp); Label("text", rp); Add<UITexture>("pasek", rp);
 		Obj("Label_GetMoney", ui, typeof(UILabel), typeof(Label_GetMoney));
 		main.GetComponent<RadioPlaylist>().songs = new[] { Clip("song1", 120f), Clip("song2", 90f), Clip("song3", 60f) };
+		main.AddComponent<SetMusicVolume>().radio = true;
 
 		// The lifter and its arms.
 		Podnosnik lift = Add<Podnosnik>("Podnosnik", null, typeof(AudioSource));
@@ -104,7 +105,7 @@ public static partial class GarageScenes
 		string[] g = { "Susp FL", "Susp RL", "Susp FR", "Susp RR", "Engine", "Under", "Under Engine" };
 		for (int i = 0; i < g.Length; i++) Icon("Icon " + g[i], icons, new Vector3(0, 0.5f, 0), null, "UnmountMode", i + 1);
 		Icon("Icon Lifter", icons, new Vector3(1.5f, 0.5f, 0), lift.gameObject, "");
-		Icon("Icon Radio", icons, new Vector3(3f, 1.2f, 2f), null, "NextTrack");
+		Icon("Icon Radio", icons, new Vector3(3f, 1.2f, 2f), null, "SwitchRadio");
 
 		// Tutorial panels: mission 0 (3 stages), mission 1 (8 stages), other tutorials.
 		TutorialControl tut = Add<TutorialControl>("TutorialControl", null);
@@ -121,7 +122,8 @@ public static partial class GarageScenes
 		Transform dev = Obj("DevPanel", ui).transform;
 		foreach (string d in new[] { "examineAll", "money", "goToMenu", "loadMission", "console", "loadTownCar" })
 			typeof(DevButton).GetField(d).SetValue(Button("Dev " + d, dev, typeof(DevButton)).GetComponent<DevButton>(), true);
-		dev.FindChild("Dev loadMission").GetComponent<DevButton>().loadMissionInput = Label("MissionInput", dev, "1");
+		UIInput mission = Add<UIInput>("MissionInput", dev);
+		mission.label = dev.FindChild("Dev loadMission").GetComponent<DevButton>().loadMissionInput = Label("Label", mission.transform, "1");
 		UIInput input = Add<UIInput>("CommandInput", dev);
 		foreach (string f in new[] { "InGameCommand", "SendMsgMsg" })
 		{
@@ -178,6 +180,7 @@ public static partial class GarageScenes
 		SendButton("Close", form.transform, null, "SwitchOrderForm");
 		SendButton("OrderFormButton", ui, null, "SwitchOrderForm");
 		SendButton("FinishJob", ui, main, "NextMission");
+		SendButton("Restart", ui, main, "Restart");
 
 		// Mount list window with its cancel button.
 		gs.mountWindow = ui.FindChild("MountPanel").gameObject;

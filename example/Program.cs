@@ -1,5 +1,5 @@
 // The host: starts the world at scene 0 and runs the commands of standard input, one a line (`#` starts a comment).
-// Arguments: [--data <save folder>] (default ~/.local/share/garage); others reach the game (e.g. unlockSaveOn).
+// Arguments: [unlockSaveOn|unlockSaveOff] [--data <save folder>] (default ~/.local/share/garage); the game reads only the first.
 using System;
 using System.IO;
 using UnityEngine;
@@ -19,16 +19,18 @@ public static class Program
 			int comment = line.IndexOf(" #");
 			if (comment >= 0) line = line.Substring(0, comment);
 			line = line.Trim();
-			string[] w = line.Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
-			if (w.Length == 0 || w[0].StartsWith("#")) continue;
-			if (w[0] == "quit") break;
-			try { Run(w, line.Substring(w[0].Length).Trim()); }
+			if (line == "quit") break;
+			try { Command(line); }
 			catch (Exception e) { Console.WriteLine("error: " + e.Message); }
 		}
 	}
 
-	static void Run(string[] w, string rest)
+	// One command line (the tests run them too).
+	public static void Command(string line)
 	{
+		string[] w = line.Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
+		if (w.Length == 0 || w[0].StartsWith("#")) return;
+		string rest = line.Substring(w[0].Length).Trim();
 		switch (w[0])
 		{
 			case "load": Application.LoadLevel(rest); break;
@@ -57,6 +59,12 @@ public static class Program
 					if (go && go.GetComponent<UIInput>()) { go.GetComponent<UIInput>().text = rest.Substring(i + 1); return; }
 				}
 				throw new Exception("no input in " + rest);
+			case "select": Find(w[1]).GetComponent<UIPopupList>().selection = w[2]; break;
+			case "slide": Find(w[1]).GetComponent<UISlider>().sliderValue = float.Parse(w[2], System.Globalization.CultureInfo.InvariantCulture); break;
+			case "trigger": // what the physics engine sends: OnTriggerEnter/Stay/Exit with the other object's collider
+				string[] t = w[2].Split(' ', 2);
+				Find(w[1]).SendMessage("OnTrigger" + char.ToUpper(t[0][0]) + t[0].Substring(1), Find(t[1]).collider);
+				break;
 			default: Console.WriteLine("unknown command: " + w[0]); break;
 		}
 	}

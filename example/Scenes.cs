@@ -1,6 +1,7 @@
 // The host's scene list and the builders of the boot, intro, menu and loading scenes, with the
 // small builder helpers that GarageScenes and the tests share.
 using System;
+using System.Linq;
 using UnityEngine;
 using Object = UnityEngine.Object;
 
@@ -76,6 +77,8 @@ public static class Scenes
 		Get<SettingsSetter>(Obj("Sun", null, typeof(Light))).enableRealTimeShadow = true;
 		Get<DeleteIfDetail>(Obj("Reflections", null)).lowestPreset = 2;
 		Object.Instantiate(Resources.Load("car_sport")).name = "car_sport";
+		// the languages in GameSettings.locName order: English, Polski
+		Get<Localization>(Obj("Localization", null)).languages = new[] { "English", "Polski" }.Select(l => (TextAsset)Resources.Load(l, typeof(TextAsset))).ToArray();
 
 		GameObject ms = Obj("MainScripts", null, typeof(MenuControl), typeof(GameScript), typeof(GlobalData));
 		MenuControl mc = Get<MenuControl>(ms);
@@ -187,7 +190,7 @@ public static class Scenes
 		mc.gui_askPanel = Obj("AskPanel", ui).gameObject;
 
 		foreach (UIButton b in ui.GetComponentsInChildren<UIButton>())
-			if (b.GetComponentsInChildren<UILabel>().Length == 0) Label("Label", b.transform, b.name);
+			if (b.GetComponentsInChildren<UILabel>().Length == 0) Get<UILocalize>(Label("Label", b.transform, b.name).gameObject).key = b.name;
 		foreach (Transform t in new[] { begin, opt, video, audio, other, patch, play, save, prof, name })
 			t.gameObject.SetActiveRecursively(false);
 	}

@@ -214,6 +214,19 @@ public class GameScript : MonoBehaviour
 		Application.LoadLevelAdditive(scene);
 	}
 
+	// the Restart button: the current job again from its restart copy, which GameplayScript.Init reads when restart is set
+	public virtual void Restart()
+	{
+		GlobalData.restart = true;
+		Loading.LoadScene((string)GlobalData.Get().missiondata.map);
+	}
+
+	// the radio icon: the next station, off after the last one
+	public virtual void SwitchRadio(int param)
+	{
+		RadioPlaylist.Get().ChangeStation(false);
+	}
+
 	// the oil filler's sendMessage: shows the oil can (PuszkaWlewOleju, pours while the mouse is held, the pointer is off);
 	// sent again (a button) or on a mode change, hides it and charges the oil poured
 	public virtual void OilRefill()

@@ -53,7 +53,7 @@ public static class W
 	// garage reloaded through the loading scene.
 	public static void Mission(int no)
 	{
-		GameObject.Find("UI Root/DevPanel/MissionInput").GetComponent<UILabel>().text = no.ToString();
+		Program.Command("type UI Root/DevPanel/MissionInput " + no);
 		Click("UI Root/DevPanel/Dev loadMission");
 		Xunit.Assert.True(Until(() => Application.loadedLevelName == "loading"));
 		Xunit.Assert.True(Until(() => Application.loadedLevelName.StartsWith("garaz") && GameScript.sceneInitiated && GameScript.Get().CarLoaded()));

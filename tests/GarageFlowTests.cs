@@ -5,7 +5,7 @@ using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
-// Garage start, save and load, next/last job, endless jobs, money and pop-ups, radio, developer buttons (jobs 9-12, 17, 18, 24).
+// Garage start, save and load, restart, next/last job, endless jobs, money and pop-ups, radio saved, developer buttons (jobs 9-12, 17, 18, 24).
 public class GarageFlowTests : IDisposable
 {
 	public void Dispose() { GlobalData.protect = true; GlobalData.endlessMode = GlobalData.restart = false; Time.timeScale = 1; }
@@ -113,8 +113,7 @@ public class GarageFlowTests : IDisposable
 		GlobalData.money = 5;
 		Part(Pads).SetCondition(1f);
 		GlobalData.Get().SaveData();
-		GlobalData.restart = true;
-		Application.LoadLevel("garaz1");
+		W.Click("UI Root/Restart"); // the job again from its restart copy
 		Ready("garaz1");
 		Assert.False(GlobalData.restart);
 		Assert.Equal(680, GlobalData.money);
@@ -142,6 +141,8 @@ public class GarageFlowTests : IDisposable
 		string file = File.ReadAllText(Path.Combine(d, "profile0.xml"));
 		Assert.Equal(unlockSave, file.StartsWith("<?xml") && file.Contains("<money>1234</money>"));
 
+		Scenes.Start(d); // continued in a fresh program run
+		Engine.Step();
 		Application.LoadLevel("garaz1");
 		Ready("garaz1");
 		Assert.Equal(1234, GlobalData.money);
@@ -258,29 +259,6 @@ public class GarageFlowTests : IDisposable
 		}
 		Assert.Equal(new[] { "Payment for the job|100 $", "Oil spilled|-100 $", "New item|Shock absorber 50 %" }, shown);
 		Assert.True(at[1] - at[0] >= 4.4f && at[2] - at[1] >= 2.4f);
-		Assert.Empty(Engine.exceptions);
-	}
-
-	[Fact]
-	public void RadioPlaysTheNextTrackByItselfAndItsButtonWrapsAround()
-	{
-		Garage();
-		RadioPlaylist r = RadioPlaylist.Get();
-		AudioSource a = GameObject.Find("MainScripts").audio;
-		Assert.False(r.IsOn());
-		GameObject.Find("MainScripts").SendMessage("NextTrack");
-		Assert.True(r.IsOn() && a.isPlaying);
-		Assert.Equal("song1", a.clip.name);
-		Time.timeScale = 50;
-		W.Seconds(121 / 50f);
-		Time.timeScale = 1;
-		Assert.Equal(1, r.GetSongNo());
-		Assert.Equal("song2", a.clip.name);
-		GameObject.Find("MainScripts").SendMessage("NextTrack");
-		GameObject.Find("MainScripts").SendMessage("NextTrack");
-		Assert.Equal(0, r.GetSongNo());
-		Assert.Equal("song1", a.clip.name);
-		Assert.True(a.isPlaying);
 		Assert.Empty(Engine.exceptions);
 	}
 

@@ -2,16 +2,16 @@ using System;
 using UnityEngine;
 using Xunit;
 
-// Garage tools: lifter (19), oil refill and drain (20), chip tuning (21), tutorial (22).
+// Garage tools: radio (18), lifter (19), oil refill and drain (20), chip tuning (21), tutorial (22).
 public class GarageToolsTests
 {
 	const string T = "UI Root/Tutorials/";
 
 	// A garage as the menu's Play starts it: profile 0 selected, then garaz1 (a new profile: mission 0, the tutorial).
 	// Another mission: the garage's own loadMission button (saves it, reloads the garage through the loading scene).
-	static void Garage(int mission = 0)
+	static void Garage(int mission = 0, Action prefs = null)
 	{
-		W.Profile();
+		W.Profile(prefs);
 		W.Garage();
 		if (mission == 0) return;
 		W.Mission(mission);
@@ -116,7 +116,7 @@ public class GarageToolsTests
 		W.Seconds(0.1f);
 		Press("Icons/Icon Under Engine/Collider");
 		W.Click("UI Root/Mode Mount");
-		if (bin) F("OilContainer").SendMessage("OnTriggerEnter", F("OilBin").collider); // the bin pushed under the car
+		if (bin) Program.Command("trigger OilContainer enter OilBin"); // the bin pushed under the car
 		Press("car_sport/podwozie silnika/korek spustowy oleju");
 		Assert.Equal(0f, GlobalData.carOilLevel);
 		Assert.Equal(bin ? money : money - 100, GlobalData.money);
@@ -183,6 +183,33 @@ public class GarageToolsTests
 		Assert.True(Paused());
 		W.Click(T + panel + "/OK");
 		Assert.Equal(resume, W.Until(() => !Paused(), 100));
+	}
+
+	// The radio icon switches station 1, 2, 3, then off; a picked track plays its whole length, then the next one.
+	// The radio plays at the music volume, flat when radio effects are off.
+	[Fact]
+	public void RadioIconSwitchesStationsThenOffAndAPickedTrackPlaysToItsEnd()
+	{
+		Garage(23, () => { PlayerPrefs.SetFloat("_audioMusic", 0.5f); PlayerPrefsX.SetBool("_audioRadioEffects", false); });
+		RadioPlaylist r = RadioPlaylist.Get();
+		AudioSource a = F("MainScripts").audio;
+		Assert.Equal(0.5f, a.volume);
+		Assert.Equal(0f, a.panLevel);
+		int[] stations = new int[5];
+		for (int i = 0; i < 5; i++) { Press("Icons/Icon Radio/Collider"); W.Seconds(0.2f); stations[i] = r.GetSongNo(); }
+		Assert.Equal(new[] { 0, 1, 2, -1, 0 }, stations);
+		Time.timeScale = 50;
+		W.Seconds(60 / 50f);
+		Time.timeScale = 1;
+		Press("Icons/Icon Radio/Collider"); // song2 (90 s) picked 60 s into song1 (120 s)
+		Time.timeScale = 50;
+		W.Seconds(61 / 50f);
+		Assert.Equal("song2", a.clip.name);
+		W.Seconds(30 / 50f);
+		Time.timeScale = 1;
+		Assert.Equal(2, r.GetSongNo());
+		Assert.Equal("song3", a.clip.name);
+		Assert.Empty(Engine.exceptions);
 	}
 
 	[Fact]

@@ -70,8 +70,8 @@ public class MenuTests
 		Options("Video");
 		Assert.Equal("4x", Popup("UI/VideoSettings/AA").selection);
 		Assert.Equal("1366x768", Popup("UI/VideoSettings/Resolution").selection);
-		Popup("UI/VideoSettings/AA").selection = "8x";
-		Popup("UI/VideoSettings/Resolution").selection = "1600x900";
+		Program.Command("select UI/VideoSettings/AA 8x");
+		Program.Command("select UI/VideoSettings/Resolution 1600x900");
 		W.Click("UI/VideoSettings/Save");
 		Assert.Null(Find("UI/VideoSettings"));
 		Assert.Equal(8, PlayerPrefs.GetInt("_aa"));
@@ -80,8 +80,8 @@ public class MenuTests
 
 		Options("Audio");
 		Assert.Equal("25 %", Text("UI/AudioSettings/MusicVolume/Value"));
-		Slider("UI/AudioSettings/GlobalVolume").sliderValue = 0.5f;
-		Slider("UI/AudioSettings/MusicVolume").sliderValue = 1f;
+		Program.Command("slide UI/AudioSettings/GlobalVolume 0.5");
+		Program.Command("slide UI/AudioSettings/MusicVolume 1");
 		W.Click("UI/AudioSettings/Save");
 		Assert.Equal(0.5f, AudioListener.volume);
 		Assert.Equal(0.6f, Find("Music").audio.volume, 4);
@@ -89,24 +89,29 @@ public class MenuTests
 		Assert.Empty(Engine.exceptions);
 	}
 
-	// Job 2, the other screen: sensitivities shown 1..10 and saved; a new language is applied by reloading the menu.
+	// Job 2, the other screen: sensitivities shown 1..10 and saved; a new language is applied by reloading the menu
+	// and stays after a restart.
 	[Fact]
 	public void OtherSettingsSaveSensitivityAndChangeLanguage()
 	{
-		Menu(() => PlayerPrefs.SetInt("_mouseSens", 3));
-		Localization loc = Localization.instance;
-		loc.languages = new[] { loc.languages[0], new TextAsset("M_Pusty = Pusty") { name = "Polski" } };
+		string d = Menu(() => PlayerPrefs.SetInt("_mouseSens", 3));
 		Options("Other");
 		Assert.Equal("3", Text("UI/OtherSettings/MouseSens/Value"));
 		Assert.Equal(new[] { "English", "Polski" }, Popup("UI/OtherSettings/Language").items);
-		Slider("UI/OtherSettings/MouseSens").sliderValue = 1f;
-		Popup("UI/OtherSettings/Language").selection = "Polski";
+		Program.Command("slide UI/OtherSettings/MouseSens 1");
+		Program.Command("select UI/OtherSettings/Language Polski");
 		W.Click("UI/OtherSettings/Save");
 		Assert.Equal(10, PlayerPrefs.GetInt("_mouseSens"));
 		Assert.Equal(10f, GameSettings.mouseSens);
-		Assert.Equal("Polski", loc.currentLanguage);
+		Assert.Equal("Polski", Localization.instance.currentLanguage);
 		W.Seconds(2);
 		Assert.Equal("Pusty", Find("MainScripts").GetComponent<MenuControl>().profileButtons[0].text);
+		Scenes.Start(d);
+		W.Until(() => Application.loadedLevelName == "menu");
+		W.Seconds(2);
+		Assert.Equal("Graj", Text("UI/BeginPanel/Play/Label"));
+		Options("Other");
+		Assert.Equal("Polski", Popup("UI/OtherSettings/Language").selection);
 		Assert.Empty(Engine.exceptions);
 	}
 

@@ -65,16 +65,15 @@ public class TestSceneTests : IDisposable
 		Assert.True(cam.GetComponent<CamFixTo>().enabled);
 		Assert.Equal(0f, GameObject.Find("ambient").audio.volume);
 
-		GameObject finish = GameObject.Find("Finish");
-		Collider body = car.FindChild("_Body (BODY)").collider;
+		string body = Program.PathOf(car.FindChild("_Body (BODY)"));
 		car.rigidbody.velocity = new Vector3(0, 0, 5); // still rolling: no finish
-		finish.SendMessage("OnTriggerEnter", body);
-		finish.SendMessage("OnTriggerStay", body);
+		Program.Command("trigger Finish enter " + body);
+		Program.Command("trigger Finish stay " + body);
 		W.Seconds(3);
 		Assert.Equal("garaz2", Application.loadedLevelName);
 		Assert.True(GameObject.Find("Finish"));
 		car.rigidbody.velocity = Vector3.zero;
-		finish.SendMessage("OnTriggerStay", body);
+		Program.Command("trigger Finish stay " + body);
 		Back();
 		Assert.True(GlobalData.was_TestDrive);
 		Assert.True(Part(Pads).IsExamined());

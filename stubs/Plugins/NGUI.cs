@@ -108,7 +108,7 @@ public class UIEventListener : MonoBehaviour
 	}
 }
 
-// Key/value text of the current language, from Resources/<language>.txt ("key = value" lines).
+// Key/value text of the current language, from Resources/<language>.txt ("key = value" lines); the first instance lives on across scenes.
 public class Localization : MonoBehaviour
 {
 	static Localization mInstance;
@@ -138,7 +138,7 @@ public class Localization : MonoBehaviour
 
 	void Awake()
 	{
-		if (mInstance == null) mInstance = this;
+		if (mInstance == null) { mInstance = this; DontDestroyOnLoad(gameObject); }
 		else if (mInstance != this) { Destroy(gameObject); return; }
 		if (languages == null || languages.Length == 0) languages = new TextAsset[] { Resources.Load(startingLanguage, typeof(TextAsset)) as TextAsset };
 		if (mLanguage == null) currentLanguage = PlayerPrefs.GetString("Language", startingLanguage);

@@ -202,7 +202,7 @@ namespace UnityEngine
 	// Plays for the clip's length of (unscaled) time.
 	public class AudioSource : Behaviour
 	{
-		double start = -1; float pausedAt = -1;
+		double start; float pausedAt = -1; bool playing;
 		public AudioClip clip { get; set; }
 		public float volume { get; set; } = 1;
 		public float pitch { get; set; } = 1;
@@ -213,17 +213,17 @@ namespace UnityEngine
 		public float minDistance { get; set; } = 1;
 		public float maxDistance { get; set; } = 500;
 		float Elapsed => (float)(Engine.realTime - start) * Math.Abs(pitch);
-		public bool isPlaying => start >= 0 && clip && (loop || Elapsed < clip.length);
+		public bool isPlaying => playing && clip && (loop || Elapsed < clip.length);
 		public float time
 		{
-			get => start >= 0 ? (clip && clip.length > 0 && loop ? Elapsed % clip.length : clip ? Math.Min(Elapsed, clip.length) : 0) : Math.Max(pausedAt, 0);
-			set { if (start >= 0) start = Engine.realTime - value / Math.Max(Math.Abs(pitch), 1e-4f); else pausedAt = value; }
+			get => playing ? (clip && clip.length > 0 && loop ? Elapsed % clip.length : clip ? Math.Min(Elapsed, clip.length) : 0) : Math.Max(pausedAt, 0);
+			set { if (playing) start = Engine.realTime - value / Math.Max(Math.Abs(pitch), 1e-4f); else pausedAt = value; }
 		}
 		void OnEnable() { if (playOnAwake && clip) Play(); }
 		void OnDisable() => Stop();
-		public void Play() { float from = pausedAt > 0 ? pausedAt : 0; pausedAt = -1; start = Engine.realTime; time = from; }
-		public void Stop() { start = -1; pausedAt = -1; }
-		public void Pause() { if (start >= 0) { pausedAt = time; start = -1; } }
+		public void Play() { float from = pausedAt > 0 ? pausedAt : 0; pausedAt = -1; playing = true; start = Engine.realTime; time = from; }
+		public void Stop() { playing = false; pausedAt = -1; }
+		public void Pause() { if (playing) { pausedAt = time; playing = false; } }
 		public void PlayOneShot(AudioClip c, float volumeScale) { }
 		public void GetSpectrumData(float[] samples, int channel, FFTWindow window) => Array.Clear(samples);
 	}
