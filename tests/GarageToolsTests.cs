@@ -200,9 +200,7 @@ public class GarageToolsTests
 		Assert.Equal(new[] { 0, 1, 2, -1, 0 }, stations);
 		Time.timeScale = 50;
 		W.Seconds(60 / 50f);
-		Time.timeScale = 1;
 		Press("Icons/Icon Radio/Collider"); // song2 (90 s) picked 60 s into song1 (120 s)
-		Time.timeScale = 50;
 		W.Seconds(61 / 50f);
 		Assert.Equal("song2", a.clip.name);
 		W.Seconds(30 / 50f);

@@ -19,10 +19,11 @@ public class MenuTests
 	static UIPopupList Popup(string p) { return Find(p).GetComponent<UIPopupList>(); }
 	static UISlider Slider(string p) { return Find(p).GetComponent<UISlider>(); }
 
-	// A fresh world whose saved preferences/files are set first (in Application.persistentDataPath), stepped into the menu.
-	static string Menu(Action before)
+	// A fresh world whose saved preferences/files are set first (in Application.persistentDataPath), stepped into the menu;
+	// on the save folder d, a restart.
+	static string Menu(Action before, string d = null)
 	{
-		string d = W.NewDir();
+		d = d ?? W.NewDir();
 		Engine.Reset(d);
 		before();
 		Scenes.Start(d);
@@ -106,9 +107,7 @@ public class MenuTests
 		Assert.Equal("Polski", Localization.instance.currentLanguage);
 		W.Seconds(2);
 		Assert.Equal("Pusty", Find("MainScripts").GetComponent<MenuControl>().profileButtons[0].text);
-		Scenes.Start(d);
-		W.Until(() => Application.loadedLevelName == "menu");
-		W.Seconds(2);
+		Menu(() => { }, d);
 		Assert.Equal("Graj", Text("UI/BeginPanel/Play/Label"));
 		Options("Other");
 		Assert.Equal("Polski", Popup("UI/OtherSettings/Language").selection);
