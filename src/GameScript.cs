@@ -214,9 +214,11 @@ public class GameScript : MonoBehaviour
 		Application.LoadLevelAdditive(scene);
 	}
 
-	// the Restart button: the current job again from its restart copy, which GameplayScript.Init reads when restart is set
+	// the Restart button: the current career job again from its restart copy, which GameplayScript.Init reads when restart is set;
+	// only the career's NextMission writes that copy, so an endless job is not restarted
 	public virtual void Restart()
 	{
+		if(GlobalData.endlessMode) return;
 		GlobalData.restart = true;
 		Loading.LoadScene((string)GlobalData.Get().missiondata.map);
 	}

@@ -232,6 +232,11 @@ public class GarageFlowTests : IDisposable
 		Assert.Equal(cond, GS.CarParts().Select(p => p.condition));
 		Assert.Equal(pay + " $", GS.orderPay.text);
 		Assert.Equal(200 + pay, GlobalData.money);
+		W.Click("UI Root/Restart"); // an endless job has no restart copy: it stays as it is
+		W.Seconds(5);
+		Assert.Equal(car, GameScript.carLoadedName);
+		Assert.Equal(cond, GS.CarParts().Select(p => p.condition));
+		Assert.Equal(200 + pay, GlobalData.money);
 
 		W.Click("UI Root/FinishJob");
 		Ready("garaz3");
