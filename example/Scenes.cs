@@ -27,8 +27,9 @@ public static class Scenes
 	public static void Start(string persistentDataPath)
 	{
 		Engine.Reset(persistentDataPath);
-		// the setting that points the patch server's host at this machine (a test may point it at its own server first)
-		if (!Engine.hostRedirects.ContainsKey("updates.example")) Engine.hostRedirects["updates.example"] = "127.0.0.1:8080";
+		// the setting that points the patch server's host at a plain HTTP server on this machine (a test may point it at its own server first)
+		foreach (string from in new[] { "http://updates.example", "https://updates.example" })
+			if (!Engine.hostRedirects.ContainsKey(from)) Engine.hostRedirects[from] = "http://127.0.0.1:8080";
 		RegisterAll();
 		Application.LoadLevel(0);
 	}

@@ -9,13 +9,13 @@ public class ChipTuningGame : MonoBehaviour
 	public UILabel status;
 	
 	public virtual  void  Start (){
-		numbers[0] = Random.Range(0, 9);
-		numbers[1] = Random.Range(0, 9);
-		numbers[2] = Random.Range(0, 9);
+		numbers[0] = Random.Range(1, 10);
+		numbers[1] = Random.Range(1, 10);
+		numbers[2] = Random.Range(1, 10);
 		
 		while (numbers[0]==numbers[1])
 		{
-			numbers[1] = Random.Range(0, 9);
+			numbers[1] = Random.Range(1, 10);
 		}
 	}
 	public virtual  void  Plus ( int  no  ){

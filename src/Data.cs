@@ -327,7 +327,7 @@ public class GlobalData : MonoBehaviour //data for transition between scenes, gl
 			XmlReaderSettings readerSettings = new XmlReaderSettings();
 			readerSettings.XmlResolver = null;
 			
-			Stream file = new FileStream(Application.persistentDataPath+"/"+plik, FileMode.Open);
+			using (Stream file = new FileStream(Application.persistentDataPath+"/"+plik, FileMode.Open)) {
 
 			string KEY_64 = "CHANGEME"; // 8 bytes
 			byte[] IV_64 = new byte[KEY_64.Length];
@@ -348,6 +348,7 @@ public class GlobalData : MonoBehaviour //data for transition between scenes, gl
 			
 			
 			file.Close();
+			}
 		}
 		else
 			Debug.LogWarning("No profile "+Application.persistentDataPath+"/"+plik);
@@ -373,7 +374,7 @@ public class GlobalData : MonoBehaviour //data for transition between scenes, gl
 			XmlReaderSettings readerSettings = new XmlReaderSettings();
 			readerSettings.XmlResolver = null;
 			
-			Stream file = new FileStream(Application.persistentDataPath+"/"+plik, FileMode.Open);
+			using (Stream file = new FileStream(Application.persistentDataPath+"/"+plik, FileMode.Open)) {
 			
 			string KEY_64 = "CHANGEME"; // 8 bytes
 			byte[] IV_64 = new byte[KEY_64.Length];
@@ -394,6 +395,7 @@ public class GlobalData : MonoBehaviour //data for transition between scenes, gl
 				
 				
 			file.Close();
+			}
 		}
 		else
 			Debug.LogWarning("No profile "+Application.persistentDataPath+"/"+plik);

@@ -78,7 +78,9 @@ public class DevButton : MonoBehaviour
 		}
 	}
 	public virtual  void  LoadMission ( string  str  ){
-		GameplayScript.Get().StartCoroutine_Auto(GameplayScript.Get().LoadMission(int.Parse(str)));
+		int no;
+		if (int.TryParse(str, out no))
+			GameplayScript.Get().StartCoroutine_Auto(GameplayScript.Get().LoadMission(no));
 	}
 	
 	public virtual  void  SendMsgMsg ( string  str  ){

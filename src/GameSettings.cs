@@ -117,7 +117,7 @@ public class GameSettings : MonoBehaviour {
 	}
 	
 	public virtual IEnumerator CheckForPatch () {
-		WWW www = new WWW("http://updates.example/check/patch.txt");
+		WWW www = new WWW("https://updates.example/check/patch.txt");
 		yield return www;
 		
 		if (www.error != null) {

@@ -252,6 +252,7 @@ public class GameplayScript :MonoBehaviour
 		(SaveFile).WriteLine("CMS 1 General Raport File");
 		System.IO.StreamWriter SaveFileAlt = System.IO.File.CreateText((Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments) + "\\CMS1_Car_Raport.txt"));
 		(SaveFileAlt).WriteLine("CMS 1 Car Raport File");
+		try {
 		for (int i = 0; i < GlobalData.missionOrdered.Length; i++) {
 			if (i > 0) {
 				GlobalData.Get().LoadMissionData(i);
@@ -279,8 +280,9 @@ public class GameplayScript :MonoBehaviour
 					for (int fe = 0; fe < goalParams.Length; fe++) {
 						int PARAMs = goalParams[fe];
 						if (GlobalData.Get().missiondata.Parts.Length > 0) {
-							PartScript partInVar = (PartScript)UnityEngine.GameObject.Find(GlobalData.Get().missiondata.Parts[PARAMs].path).GetComponent(typeof(PartScript));
-							(SaveFile).WriteLine("{0} -> {4} | {1} , Con: {2}, Miss: {3}", wtf.goal, GlobalData.Get().missiondata.Parts[PARAMs].path, GlobalData.Get().missiondata.Parts[PARAMs].condition, GlobalData.Get().missiondata.Parts[PARAMs].missing , Inventory.Get().GetItemText(partInVar.id));
+							GameObject partObj = UnityEngine.GameObject.Find(GlobalData.Get().missiondata.Parts[PARAMs].path);
+							PartScript partInVar = partObj ? (PartScript)partObj.GetComponent(typeof(PartScript)) : null;
+							(SaveFile).WriteLine("{0} -> {4} | {1} , Con: {2}, Miss: {3}", wtf.goal, GlobalData.Get().missiondata.Parts[PARAMs].path, GlobalData.Get().missiondata.Parts[PARAMs].condition, GlobalData.Get().missiondata.Parts[PARAMs].missing , partInVar ? Inventory.Get().GetItemText(partInVar.id) : "cannot find part");
 						}
 						else {
 							(SaveFile).WriteLine("{0}", wtf.goal);
@@ -292,8 +294,10 @@ public class GameplayScript :MonoBehaviour
 				(SaveFile).WriteLine(string.Empty);
 			}
 		}
+		} finally {
 		SaveFile.Close();
 		SaveFileAlt.Close();
+		}
 		yield break;
 	}
 
@@ -301,6 +305,7 @@ public class GameplayScript :MonoBehaviour
 	{
 		System.IO.StreamWriter SaveFile = System.IO.File.CreateText((Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments) + "\\CMS1_Logic_Raport.txt"));
 		(SaveFile).WriteLine("CMS 1 Logic Raport File");
+		try {
 		int AfterBalance = 0;
 		for (int i = 0; i < GlobalData.missionOrdered.Length; i++) {
 			if (i > 0) {
@@ -332,7 +337,8 @@ public class GameplayScript :MonoBehaviour
 						for (int fe = 0; fe < goalParams.Length; fe++) {
 							int PARAMs = goalParams[fe];
 							if (GlobalData.Get().missiondata.Parts.Length > 0) {
-								PartScript part = (PartScript)UnityEngine.GameObject.Find(GlobalData.Get().missiondata.Parts[PARAMs].path).GetComponent(typeof(PartScript));
+								GameObject partObj = UnityEngine.GameObject.Find(GlobalData.Get().missiondata.Parts[PARAMs].path);
+								PartScript part = partObj ? (PartScript)partObj.GetComponent(typeof(PartScript)) : null;
 								if (part && part.partGroup == 5) {
 									SummEngine = "X";
 								}
@@ -362,7 +368,9 @@ public class GameplayScript :MonoBehaviour
 			}
 			yield return typeof(WaitForEndOfFrame);
 		}
+		} finally {
 		SaveFile.Close();
+		}
 		yield break;
 	}
 

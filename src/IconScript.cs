@@ -187,7 +187,7 @@ public class IconScript : MonoBehaviour {
 		HelpClass.PlayAudioClip2D(sfxShow,1.0f,1.0f);
 		
 		iTween.ScaleTo(gfx
-		,iTween.Hash("x",orgScale.y
+		,iTween.Hash("x",orgScale.x
 		,"y",orgScale.y
 		,"easeType","spring"
 		,"loopType","none"

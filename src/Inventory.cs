@@ -72,7 +72,7 @@ public class Inventory : MonoBehaviour {
 	{
 		obj.layer = newLayer;
 		foreach (Transform t in obj.transform){
-			t.gameObject.layer = newLayer;
+			SetLayerRecursively(t.gameObject, newLayer);
 		}
 	}
 
@@ -512,7 +512,7 @@ public class Inventory : MonoBehaviour {
 		foreach (GameObject ob in inventoryId) {		
 
 			if (!ob)
-				continue;
+				{index++; continue;}
 
 			PartScript pS = (PartScript)ob.GetComponent(typeof(PartScript));
 			
@@ -666,7 +666,11 @@ public class Inventory : MonoBehaviour {
 			DestroyImmediate(tex);
 		}
 
-		DestroyImmediate(inventoryCam);
+		if (inventoryCam) DestroyImmediate(inventoryCam.transform.parent.gameObject);
+	}
+
+	public void OnEnable() {
+		if (!inventoryCam) Init();
 	}
 	
 	public void Init () {

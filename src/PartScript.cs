@@ -87,7 +87,7 @@ public virtual void HideBySavegame () {
 
 public virtual void SetLayerRecursively (int newLayer) {
 	gameObject.layer = newLayer;
-	foreach (Transform a in gameObject.transform)
+	foreach (Transform a in gameObject.transform.GetComponentsInChildren<Transform>(true))
 		a.gameObject.layer = newLayer;
 }
 
@@ -211,7 +211,7 @@ public virtual void UnBlockAdd (float i) {
 foreach (PartScript r in unblockOnUnmount) {
 	if(r == null)
 		Debug.LogWarning("Something wrong in UnblockOnMount "+name);
-if(GameSettings.showBlockedParts)
+else if(GameSettings.showBlockedParts)
 	r.AddToBlockedBy(this);
 	}
 
@@ -314,7 +314,7 @@ public virtual IEnumerator ActionAutomatic() {
 		yield break;
 		mountMode = true;
             GameScript.Get().SetSelectedPartToMount(Inventory.Get().FindBestPartFor(this.id));
-            while (GameScript.Get().GetSelectedPartToMount() == 999)
+            if (GameScript.Get().GetSelectedPartToMount() == 999)
             {
                 
 				GameScript.Get().SetSelectedPartToMount( Inventory.Get().FindBestPartFor(this.id));

@@ -103,12 +103,12 @@ public class PopUpSystem : MonoBehaviour
         {
             yield return null;
         }
-        this.showTime = 4f;
         if (this.blockNew)
         {
             this.blockTime = this.blockTime + (this.showTime + 0.5f - this.timer);
             yield return new WaitForSeconds(this.blockTime);
         }
+        this.showTime = 4f;
         this.SetColor(Color.yellow);
         this.blockNew = true;
         this.show = true;
@@ -118,12 +118,12 @@ public class PopUpSystem : MonoBehaviour
     
     public virtual System.Collections.IEnumerator OilRefillCost(int cost)
     {
-        this.showTime = 4f;
         if (this.blockNew)
         {
             this.blockTime = this.blockTime + (this.showTime + 0.5f - this.timer);
             yield return new WaitForSeconds(this.blockTime);
         }
+        this.showTime = 4f;
         this.SetColor(Color.yellow);
         this.blockNew = true;
         this.show = true;
@@ -133,12 +133,12 @@ public class PopUpSystem : MonoBehaviour
     
     public virtual System.Collections.IEnumerator OilClean()
     {
-        this.showTime = 4f;
         if (this.blockNew)
         {
             this.blockTime = this.blockTime + (this.showTime + 0.5f - this.timer);
             yield return new WaitForSeconds(this.blockTime);
         }
+        this.showTime = 4f;
         this.SetColor(Color.red);
         this.blockNew = true;
         this.show = true;
@@ -148,12 +148,12 @@ public class PopUpSystem : MonoBehaviour
     
     public virtual System.Collections.IEnumerator NoPartsToAsseble()
     {
-        this.showTime = 3f;
         if (this.blockNew)
         {
             this.blockTime = this.blockTime + (this.showTime + 0.5f - this.timer);
             yield return new WaitForSeconds(this.blockTime);
         }
+        this.showTime = 3f;
         this.SetColor(Color.red);
         this.blockNew = true;
         this.show = true;
@@ -163,12 +163,12 @@ public class PopUpSystem : MonoBehaviour
     
     public virtual System.Collections.IEnumerator NewItemPopUp(int id, float con)
     {
-        this.showTime = 2f;
         if (this.blockNew)
         {
             this.blockTime = this.blockTime + (this.showTime + 0.5f - this.timer);
             yield return new WaitForSeconds(this.blockTime);
         }
+        this.showTime = 2f;
         this.SetColor(Color.green);
         this.blockNew = true;
         this.show = true;
@@ -178,12 +178,12 @@ public class PopUpSystem : MonoBehaviour
     
     public virtual System.Collections.IEnumerator DeleteItemPopUp(int id)
     {
-        this.showTime = 2f;
         if (this.blockNew)
         {
             this.blockTime = this.blockTime + (this.showTime + 0.5f - this.timer);
             yield return new WaitForSeconds(this.blockTime);
         }
+        this.showTime = 2f;
         this.SetColor(Color.green);
         this.blockNew = true;
         this.show = true;

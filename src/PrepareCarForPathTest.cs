@@ -255,6 +255,7 @@ public class PrepareCarForPathTest : MonoBehaviour
 
 			GlobalData.Get().SaveData();
 			Loading.LoadScene(GlobalData.backToScene);
+			yield break;
 		}
 
         StartCoroutine(RunCoroutine());

@@ -137,7 +137,7 @@ public class GarageToolsTests
 		Engine.Step();
 		Assert.Equal(gameMode.ComputerChiptune, GameScript.Get().mode);
 		Assert.Equal("Tuning failed. Try again.", Status());
-		W.Click("UI Root/ChipTuning/Plus0"); // into 1..9 (a bar may start at 0)
+		W.Click("UI Root/ChipTuning/Plus0");
 		int[] n = Chip().numbers;
 		// Plus1 lowers n0-n1 by 2, Plus2 lowers n0-n2 by 2 (mod 9): 5 presses per step of difference levels them
 		for (int i = 0, k = ((n[0] - n[1]) * 5 % 9 + 9) % 9; i < k; i++) W.Click("UI Root/ChipTuning/Plus1");

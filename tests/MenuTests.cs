@@ -150,7 +150,7 @@ public class MenuTests
 	[InlineData(null, false)]
 	public void PatchPanelShowsOnlyANewerValidPatch(string answer, bool shown)
 	{
-		using HttpListener server = Serve("/check/patch.txt", answer);
+		using HttpListener server = Serve("https://updates.example/check/patch.txt", answer);
 		Menu(() => { });
 		W.Seconds(0.5f);
 		Assert.Equal(shown, (bool)Find("UI/PatchPanel"));
@@ -170,14 +170,15 @@ public class MenuTests
 	[InlineData(null, false)]
 	public void CheckWWWInternalQuitsOnZero(string answer, bool quits)
 	{
-		using HttpListener server = Serve("/check/csm.txt", answer);
+		using HttpListener server = Serve("http://updates.example/check/csm.txt", answer);
 		Menu(() => { });
 		Assert.Equal(quits, Engine.quitRequested);
 	}
 
-	// A local HTTP server answering path with body (404 when body is null); the code's host is pointed at it.
-	static HttpListener Serve(string path, string body)
+	// A local HTTP server answering url's path with body (404 when body is null); the start of url is pointed at it.
+	static HttpListener Serve(string url, string body)
 	{
+		var u = new Uri(url); string path = u.AbsolutePath;
 		var t = new TcpListener(IPAddress.Loopback, 0); t.Start(); int port = ((IPEndPoint)t.LocalEndpoint).Port; t.Stop();
 		var l = new HttpListener(); l.Prefixes.Add("http://127.0.0.1:" + port + "/"); l.Start();
 		Task.Run(async () =>
@@ -192,7 +193,7 @@ public class MenuTests
 				c.Response.Close();
 			}
 		});
-		Engine.hostRedirects["updates.example"] = "127.0.0.1:" + port;
+		Engine.hostRedirects[u.GetLeftPart(UriPartial.Authority)] = "http://127.0.0.1:" + port;
 		return l;
 	}
 

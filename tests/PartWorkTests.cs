@@ -238,6 +238,17 @@ public class PartWorkTests
 		Assert.NotSame(old, Inv.inventoryTex[0]);
 		Assert.Same(Inv.inventoryTex[0], GameObject.Find(Quick + "/Texture").GetComponent<UITexture>().mainTexture);
 		Assert.Contains("Item 0 cam (UnityEngine.RenderTexture)", Engine.guiLabels);
+
+		// an item prefab with a mesh two levels down; the Inventory disabled and enabled again makes its item camera anew
+		GameObject sub = new GameObject("Sub");
+		sub.transform.parent = Inv.inventoryId[1].transform;
+		new GameObject("Mesh", typeof(MeshRenderer)).transform.parent = sub.transform;
+		Inv.enabled = false;
+		Engine.Step();
+		Inv.enabled = true;
+		Engine.Step(2);
+		Assert.True(GameObject.Find("#Inventory Generated/Inventory Camera").camera);
+		Assert.All(GameObject.Find("#Inventory Generated").GetComponentsInChildren<Renderer>(), r => Assert.Equal(17, r.gameObject.layer));
 		Assert.Empty(Engine.exceptions);
 	}
 

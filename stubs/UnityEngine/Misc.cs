@@ -194,7 +194,7 @@ namespace UnityEngine
 		}
 	}
 
-	// A real HTTP GET on a background task; the host name may be redirected through Engine.hostRedirects.
+	// A real HTTP GET on a background task; the start of the address ("scheme://host") may be redirected through Engine.hostRedirects.
 	public class WWW
 	{
 		static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(5) };
@@ -203,12 +203,9 @@ namespace UnityEngine
 		public string error { get; private set; }
 		public WWW(string url)
 		{
-			var u = new UriBuilder(url);
-			if (Engine.hostRedirects.TryGetValue(u.Host, out string to))
-			{
-				string[] hp = to.Split(':'); u.Host = hp[0]; if (hp.Length > 1) u.Port = int.Parse(hp[1]);
-			}
-			Uri target = u.Uri;
+			foreach (KeyValuePair<string, string> r in Engine.hostRedirects)
+				if (url.StartsWith(r.Key + "/")) { url = r.Value + url.Substring(r.Key.Length); break; }
+			Uri target = new Uri(url);
 			task = Task.Run(async () =>
 			{
 				try
