@@ -68,17 +68,19 @@ public class PrepareCarForDynoTest : MonoBehaviour {
 		if (!model) {
 			return;
 		}
+		int k = 0;
 		foreach (Transform i in model.transform) {
 			var materials = i.renderer.materials;
+			var orgMaterials = prefabCar.transform.GetChild(k++).renderer.sharedMaterials; // the prefab's own values
 			for (int j = 0; j < materials.Length; j++) {
 				var material = materials[j];
 				string[] materialName = material.name.Split(' ');
 				if (materialName[0] == "lakier")
 				{
 					material.color = color;
-					material.SetFloat("_Gloss", material.GetFloat("_Gloss") * color.a);
-					material.SetFloat("_Reflection", material.GetFloat("_Reflection") * color.a);
-					material.SetFloat("_FrezPow", material.GetFloat("_FrezPow") * color.a);
+					material.SetFloat("_Gloss", orgMaterials[j].GetFloat("_Gloss") * color.a);
+					material.SetFloat("_Reflection", orgMaterials[j].GetFloat("_Reflection") * color.a);
+					material.SetFloat("_FrezPow", orgMaterials[j].GetFloat("_FrezPow") * color.a);
 				}
 			}
 		}

@@ -2,8 +2,8 @@
  * Renders the surroundings into a cubemap render texture from a hidden camera placed at this
  * object plus targetOffset, and binds that texture as _Cube on materials. UpdateCubemap builds the
  * camera and texture on its first call, then re-renders the faces chosen by a six-bit mask.
- * LateUpdate refreshes one face per frame or all six. OnDisable destroys both, so the next call
- * rebuilds them.
+ * LateUpdate refreshes one face per frame or all six. OnDisable destroys both (the camera with its
+ * object), so the next call rebuilds them.
  */
 using UnityEngine;
 using System;
@@ -116,7 +116,7 @@ public class RealReflection : MonoBehaviour
 
 	public void OnDisable ()
 	{
-		DestroyImmediate (cam);
+		if (cam) DestroyImmediate (cam.gameObject);
 		DestroyImmediate (rtex);
 	}
 }

@@ -47,9 +47,9 @@ public class RealReflectionSetCubeMap : MonoBehaviour
 		
 		if(doubledeep) Recurent(transform);
 		else		if(deep){
-					// Only direct children are covered here, and each child is expected to have a
-					// renderer.
+					// Only direct children are covered here; those without a renderer are skipped.
 					foreach(Transform t in transform) {
+						if (!t.renderer) continue;
 						
 						for (int materialCount = 0; materialCount < t.renderer.materials.Length; materialCount++)
 							t.renderer.materials[materialCount].SetTexture ("_Cube", cubemap);

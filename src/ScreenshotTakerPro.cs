@@ -33,7 +33,7 @@ public void  Update (){
 					// In pro mode, each camera renders into its own texture, which is made active
 					// so that ReadPixels copies from it rather than from the screen.
 					if(pro){
-						rt = new RenderTexture(res_x, res_y, 24, RenderTextureFormat.RGB565);
+						rt = new RenderTexture(res_x, res_y, 24, RenderTextureFormat.ARGB32);
 						cam.targetTexture = rt;
 						cam.Render();
 					}
@@ -51,8 +51,10 @@ public void  Update (){
 						// Inside the editor, files go under the data folder; otherwise they go to
 						// a sibling screenshots folder. The index i keeps names distinct within
 						// the same second.
+						Directory.CreateDirectory(Application.dataPath + "/screenshots");
 						File.WriteAllBytes(Application.dataPath + "/screenshots/screen" + System.DateTime.Now.ToString("dd-MM-yyyy_HH-mm-ss") + " " + i + ".png", bytes);
 					}else{
+						Directory.CreateDirectory(Application.dataPath + "/../screenshots");
 						File.WriteAllBytes(Application.dataPath + "/../screenshots/screen" + System.DateTime.Now.ToString("dd-MM-yyyy_HH-mm-ss") + " " + i + ".png", bytes);
 					}
 					

@@ -85,8 +85,8 @@ public int AddSkidMark(Vector3 pos, Vector3 normal, float intensity, float width
 // re - calculate the previous section tangents because in an array, only the first pass is guaranteed to be connected backwards.
       if(last.lastIndex == -1) {
          last.tangent = curr.tangent;
-         last.posl = curr.pos + cross * width * 0.5f;
-         last.posr = curr.pos - cross * width * 0.5f;
+         last.posl = last.pos + cross * width * 0.5f;
+         last.posr = last.pos - cross * width * 0.5f;
       }
    }
 // Increase skidmark index:

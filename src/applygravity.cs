@@ -14,7 +14,7 @@ void Update ()
 	if(controller.isGrounded)
 	{
 		// Touching ground sets only the vertical part; horizontal parts keep their values.
-		moveVector.y = magicNumber;
+		moveVector.y = 0;
 	}
 	else
 	{
@@ -22,8 +22,8 @@ void Update ()
 		moveVector += Physics.gravity * Time.deltaTime;
 	}
 
-	//Move our character controller reference by moveVector
+	//Move our character controller reference by moveVector per second
 	//This will cause it to fall until it hits the ground
-	controller.Move(moveVector);
+	controller.Move(moveVector * Time.deltaTime);
 }
 }

@@ -43,11 +43,16 @@ public class fixedCamera : UnityEngine.MonoBehaviour
         {
             this.srX = this.pos.rotation.eulerAngles.y;
             this.srY = this.pos.rotation.eulerAngles.x;
+            // Taken as -180..180, so an anchor pitched up reads -20 and not 340.
+            if (this.srX > 180)
+                this.srX -= 360;
+            if (this.srY > 180)
+                this.srY -= 360;
             this.xtargetRotation = this.srX;
             this.ytargetRotation = this.srY;
             // Limits are relative to the starting angle and then held within ±360: with srY 20 and
-            // maxYdeg (-60, 60), maxYdegCalc is (-40, 80); with srX 350 and maxXdeg (-360, 360) it
-            // is (-10, 360).
+            // maxYdeg (-60, 60), maxYdegCalc is (-40, 80); with srX -10 and maxXdeg (-360, 360) it
+            // is (-360, 350).
             this.maxXdegCalc = new UnityEngine.Vector2(UnityEngine.Mathf.Clamp(this.srX + this.maxXdeg.x, -360, 360), UnityEngine.Mathf.Clamp(this.srX + this.maxXdeg.y, -360, 360));
             this.maxYdegCalc = new UnityEngine.Vector2(UnityEngine.Mathf.Clamp(this.srY + this.maxYdeg.x, -360, 360), UnityEngine.Mathf.Clamp(this.srY + this.maxYdeg.y, -360, 360));
             // Stored so Zoom(false) can return to the starting field of view; needs a Camera on

@@ -120,7 +120,7 @@ public class maxCamera : UnityEngine.MonoBehaviour
             // in the editor.
             if (UnityEngine.Input.GetKeyDown(UnityEngine.KeyCode.F11))
             {
-                UnityEngine.Application.CaptureScreenshot(System.DateTime.Now.ToString() + ".png");
+                UnityEngine.Application.CaptureScreenshot(System.DateTime.Now.ToString("dd-MM-yyyy_HH-mm-ss") + ".png");
                 UnityEngine.Debug.Break();
             }
             float horizontal;

@@ -40,6 +40,8 @@ public class mouseLook2 : UnityEngine.MonoBehaviour
             // Found by exact object name; if none exists, fpc stays null and LateUpdate leaves the
             // controller alone.
             this.fpc = UnityEngine.GameObject.Find("First Person Controller");
+            // Takes the placed angles before OnEnable writes them back to the transform.
+            this.ResetRot();
         }
         
         public virtual void Start()
@@ -61,6 +63,11 @@ public class mouseLook2 : UnityEngine.MonoBehaviour
             this.targetFOV = this.orgFOV;
             this.srX = ((UnityEngine.Component)this).transform.rotation.eulerAngles.y;
             this.srY = ((UnityEngine.Component)this).transform.rotation.eulerAngles.x;
+            // Taken as -180..180, so a camera pitched up reads -10 and not 350.
+            if (this.srX > 180)
+                this.srX -= 360;
+            if (this.srY > 180)
+                this.srY -= 360;
             this.xtargetRotation = this.srX;
             this.ytargetRotation = this.srY;
             // Limits are the starting angle plus maxXdeg or maxYdeg with no ±360 bound: srX 90
@@ -83,7 +90,7 @@ public class mouseLook2 : UnityEngine.MonoBehaviour
             // the editor.
             if (UnityEngine.Input.GetKeyDown(UnityEngine.KeyCode.F11))
             {
-                UnityEngine.Application.CaptureScreenshot(System.DateTime.Now.ToString("shot") + ".png");
+                UnityEngine.Application.CaptureScreenshot(System.DateTime.Now.ToString("dd-MM-yyyy_HH-mm-ss") + ".png");
                 UnityEngine.Debug.Break();
             }
             float yInput;

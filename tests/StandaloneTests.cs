@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -40,6 +41,10 @@ public class StandaloneTests : IDisposable
 		Engine.Step(300);
 		Near(7.25f, PlayerPrefs.GetFloat("CameraZoom"));
 		Near(V(0, 1, 0) - Quaternion.Euler(0, -60, 0) * V(0, 0, 7.25f), mc.transform.position);
+		var log = new StringWriter(); TextWriter o = Console.Out; Console.SetOut(log); CultureInfo c = CultureInfo.CurrentCulture;
+		try { CultureInfo.CurrentCulture = CultureInfo.InvariantCulture; Program.Command("key F11"); } // dates as 12/18/2026 16:25:29
+		finally { Console.SetOut(o); CultureInfo.CurrentCulture = c; }
+		Assert.Matches(@"CaptureScreenshot: [\d_-]+\.png", log.ToString()); // a plain file name
 	}
 
 	[Theory]
@@ -62,14 +67,14 @@ public class StandaloneTests : IDisposable
 	public void FixedCameraFollowsAnchorWithinLimitsFromStart()
 	{
 		Begin();
-		var a = At(Go("Anchor"), 1, 2, 3); a.transform.rotation = Quaternion.Euler(20, 30, 0);
+		var a = At(Go("Anchor"), 1, 2, 3); a.transform.rotation = Quaternion.Euler(-20, -10, 0); // Euler angles read 340, 350
 		var fc = Cam(typeof(fixedCamera)).GetComponent<fixedCamera>();
 		fc.pos = a.transform; fc.noSmooth = true; fc.maxXdeg = new Vector2(-20, 20);
 		Input.SetAxis("Mouse X", 1); Input.SetAxis("Mouse Y", -1); Run(60);
 		Near(a.transform.position, fc.transform.position);
-		Deg(80, fc.transform.eulerAngles.x); Deg(50, fc.transform.eulerAngles.y);
+		Deg(40, fc.transform.eulerAngles.x); Deg(10, fc.transform.eulerAngles.y);
 		Input.SetAxis("Mouse X", -1); Input.SetAxis("Mouse Y", 1); Engine.Step(60);
-		Deg(-40, fc.transform.eulerAngles.x); Deg(10, fc.transform.eulerAngles.y);
+		Deg(-80, fc.transform.eulerAngles.x); Deg(-30, fc.transform.eulerAngles.y);
 	}
 
 	[Theory]
@@ -96,11 +101,11 @@ public class StandaloneTests : IDisposable
 		Begin();
 		var fpc = At(Go("First Person Controller"), 2, 0, 0);
 		var ml = Cam(typeof(mouseLook2)).GetComponent<mouseLook2>();
-		ml.camShift = V(0, 1.6f, 0); ml.maxXdeg = new Vector2(-45, 45);
+		ml.camShift = V(0, 1.6f, 0); ml.maxXdeg = new Vector2(-45, 45); ml.transform.rotation = Quaternion.Euler(-10, -30, 0); // placed
 		Input.SetAxis("Mouse X", 1); Input.SetAxis("Mouse Y", -1); Run(60);
 		Near(V(2, 1.6f, 0), ml.transform.position);
-		Deg(45, ml.transform.eulerAngles.y); Deg(60, ml.transform.eulerAngles.x);
-		Near(0, Quaternion.Angle(Quaternion.Euler(0, 45, 0), fpc.transform.rotation), 0.1f);
+		Deg(15, ml.transform.eulerAngles.y); Deg(50, ml.transform.eulerAngles.x);
+		Near(0, Quaternion.Angle(Quaternion.Euler(0, 15, 0), fpc.transform.rotation), 0.1f);
 	}
 
 	[Fact]
@@ -166,7 +171,7 @@ public class StandaloneTests : IDisposable
 		var r = Go("Fan").AddComponent<Rotate>(); r.speed = V(0, 90, 0);
 		GameObject c1 = Go("C1", typeof(CircleRotate1)), c2 = Go("C2", typeof(CircleRotate2)), shake = Go("Shake", typeof(ShakeObject));
 		var ch = At(Go("Char", typeof(CharacterController)), 0, 10, 0);
-		ch.AddComponent<ApplyGravity>().magicNumber = 0.5f;
+		ch.AddComponent<ApplyGravity>();
 		var cc = ch.GetComponent<CharacterController>(); cc.isGrounded = false;
 		var mark = Mat(Go("Marker", typeof(GroundedColorSwitch))); mark.transform.parent = ch.transform;
 		Run(1);
@@ -175,10 +180,10 @@ public class StandaloneTests : IDisposable
 		Deg(y + 88.2f, r.transform.eulerAngles.y);
 		Deg(15, c1.transform.eulerAngles.y); Deg(2, c2.transform.eulerAngles.y);
 		Assert.InRange(Quaternion.Angle(Quaternion.identity, shake.transform.rotation), 0.01f, 30f);
-		Near(10 - 0.1962f * 1275, ch.transform.position.y, 0.05f); // the fall speeds up each frame
+		Near(10 - 0.003924f * 1275, ch.transform.position.y, 0.01f); // falls g t^2 / 2, about 5 m in 1 s
 		Assert.Equal(Color.red, mark.renderer.material.color);
 		cc.isGrounded = true; Engine.Step();
-		Near(10.5f - 0.1962f * 1275, ch.transform.position.y, 0.05f);
+		Near(10 - 0.003924f * 1275, ch.transform.position.y, 0.01f); // rests
 		Assert.Equal(Color.green, mark.renderer.material.color);
 	}
 

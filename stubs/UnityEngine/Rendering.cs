@@ -37,6 +37,7 @@ namespace UnityEngine
 		Material[] shared = new Material[0];
 		public bool enabled { get; set; } = true;
 		public Bounds bounds => new Bounds(transform.position, transform.lossyScale);
+		public Material[] sharedMaterials => (Material[])shared.Clone();
 		public Material sharedMaterial { get => shared.Length > 0 ? shared[0] : null; set { if (shared.Length == 0) shared = new Material[1]; shared[0] = value; } }
 		// Like Unity, .material(s) make an instance of the shared material owned by this renderer.
 		Material Own(int i)
@@ -117,7 +118,7 @@ namespace UnityEngine
 		}
 	}
 
-	public enum RenderTextureFormat { RGB565 }
+	public enum RenderTextureFormat { ARGB32, RGB565 }
 	public class RenderTexture : Texture
 	{
 		bool created;
