@@ -153,7 +153,7 @@ namespace UnityEngine
 		static void Load(int index, bool additive)
 		{
 			if (!additive)
-				foreach (GameObject g in objects.Where(g => g.transform.parentT == null && !g.keep && !g.destroyed).ToList()) if (g) DestroyNow(g);
+				foreach (GameObject g in objects.Where(g => g.transform.parentT == null && !g.keep).ToList()) if (g) DestroyNow(g);
 			if (!additive) { Application.loadedLevel = index; Application.loadedLevelName = scenes[index].name; }
 			BeginLoad();
 			try { scenes[index].build(); }
