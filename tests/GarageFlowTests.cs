@@ -5,7 +5,7 @@ using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
-// Garage start, save and load, restart, next/last job, endless jobs, money and pop-ups, radio saved, developer buttons (jobs 9-12, 17, 18, 24).
+// Garage start, save and load, restart, next/last job, endless jobs, money and pop-ups, radio saved, developer buttons.
 public class GarageFlowTests : IDisposable
 {
 	public void Dispose() { GlobalData.protect = true; GlobalData.endlessMode = GlobalData.restart = false; Time.timeScale = 1; }

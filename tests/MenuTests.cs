@@ -39,7 +39,7 @@ public class MenuTests
 		Engine.Step();
 	}
 
-	// Job 1: the host's first argument unlockSaveOn/Off is stored as "unlockSave" by the boot scene (its effect, plain saves: Career test).
+	// The host's first argument unlockSaveOn/Off is stored as "unlockSave" by the boot scene (its effect, plain saves: Career test).
 	[Fact]
 	public void BootArgumentStoresUnlockSave()
 	{
@@ -63,7 +63,7 @@ public class MenuTests
 		h.WaitForExit();
 	}
 
-	// Job 2: the video and audio screens open with the saved values; Save stores and applies what they show.
+	// The video and audio screens open with the saved values; Save stores and applies what they show.
 	[Fact]
 	public void SettingsScreensOpenWithSavedValuesAndSaveApplies()
 	{
@@ -90,7 +90,7 @@ public class MenuTests
 		Assert.Empty(Engine.exceptions);
 	}
 
-	// Job 2, the other screen: sensitivities shown 1..10 and saved; a new language is applied by reloading the menu
+	// The other screen: sensitivities shown 1..10 and saved; a new language is applied by reloading the menu
 	// and stays after a restart.
 	[Fact]
 	public void OtherSettingsSaveSensitivityAndChangeLanguage()
@@ -139,7 +139,7 @@ public class MenuTests
 		Assert.Subset(after, before.Split('\n', StringSplitOptions.RemoveEmptyEntries).ToHashSet());
 	}
 
-	// Job 3: the menu checks for a patch; the panel shows only a newer patch with a web link (the menu's gameVersion is 0);
+	// The menu checks for a patch; the panel shows only a newer patch with a web link (the menu's gameVersion is 0);
 	// Download opens it, Close hides the panel.
 	[Theory]
 	[InlineData("1,Patch 1 is out,http://dl.example/p1", true)]
@@ -163,7 +163,7 @@ public class MenuTests
 		Assert.Null(Find("UI/PatchPanel"));
 	}
 
-	// Job 3: the menu's CheckWWWInternal quits the game only when the server answers "0".
+	// The menu's CheckWWWInternal quits the game only when the server answers "0".
 	[Theory]
 	[InlineData("0", true)]
 	[InlineData("1", false)]
@@ -197,7 +197,7 @@ public class MenuTests
 		return l;
 	}
 
-	// Job 4: the menu's widgets follow the saved preset and volumes: reflections dropped below their preset, shadow
+	// The menu's widgets follow the saved preset and volumes: reflections dropped below their preset, shadow
 	// distance preset*33 (0 once the menu is gone), preset popup, volume sliders and their texts, music volume, version labels.
 	[Theory]
 	[InlineData(1, "Średnia", false)]
@@ -222,7 +222,7 @@ public class MenuTests
 		Assert.Empty(Engine.exceptions);
 	}
 
-	// Job 5: selecting a named profile marks it; the name window ignores an empty name; deleting asks (the window pops in
+	// Selecting a named profile marks it; the name window ignores an empty name; deleting asks (the window pops in
 	// by TweenReseter), No keeps everything, Yes removes the name and both save files of that profile only.
 	[Fact]
 	public void ProfilesSelectAndDeleteWithTheirSaves()
@@ -269,7 +269,7 @@ public class MenuTests
 		Assert.Empty(Engine.exceptions);
 	}
 
-	// Job 6: options and play panels swap with the camera paths; the body flashes away for 3 s with the slow-mo sound
+	// Options and play panels swap with the camera paths; the body flashes away for 3 s with the slow-mo sound
 	// driving the spectrum FX; the door opens in options; News closes; Play is off without a profile; Back returns.
 	[Fact]
 	public void PanelsSwapWithFlashDoorAndBack()
@@ -306,7 +306,7 @@ public class MenuTests
 		Assert.Empty(Engine.exceptions);
 	}
 
-	// Job 7 and 8: Play shows the save's date and job (DES save, or plain with unlockSave), endless locked without its
+	// Play shows the save's date and job (DES save, or plain with unlockSave), endless locked without its
 	// counter; Career fades out and goes through the loading scene into the saved garage.
 	[Theory]
 	[InlineData(false)]
@@ -347,7 +347,7 @@ public class MenuTests
 		new XmlSerializer(typeof(DataContainer)).Serialize(s, data);
 	}
 
-	// Job 7: the endless counter unlocks endless mode, which starts from no money in garaz3.
+	// The endless counter unlocks endless mode, which starts from no money in garaz3.
 	[Fact]
 	public void EndlessCounterUnlocksEndlessMode()
 	{
@@ -369,7 +369,7 @@ public class MenuTests
 		finally { GlobalData.endlessMode = false; }
 	}
 
-	// Job 7: Exit fades the music and the screen out, then quits.
+	// Exit fades the music and the screen out, then quits.
 	[Fact]
 	public void ExitFadesOutThenQuits()
 	{

@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Part work in the garage: examine, unmount/mount with bolts, inventory, shop and books, icons (jobs 13-16, 23).
+// Part work in the garage: examine, unmount/mount with bolts, inventory, shop and books, icons.
 public class PartWorkTests
 {
 	static GameScript GS => GameScript.Get();

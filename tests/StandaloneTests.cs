@@ -5,7 +5,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Jobs 28-33: stand-alone scripts on their own objects, run by the player loop.
+// Stand-alone scripts on their own objects, run by the player loop.
 public class StandaloneTests : IDisposable
 {
 	// Fresh world, known settings; loading open so fields are set before Awake.

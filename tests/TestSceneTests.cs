@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// The test drive, path test and dyno started from the garage (jobs 25-27).
+// The test drive, path test and dyno started from the garage.
 public class TestSceneTests : IDisposable
 {
 	public void Dispose() { GameSettings.azertyKey = GlobalData.was_TestDrive = GlobalData.was_PathTest = false; GlobalData.TunedVal = 0; }
