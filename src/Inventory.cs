@@ -216,11 +216,11 @@ public class Inventory : MonoBehaviour {
 	public int GetItemsById(int id)
 	{
 		int count = 0;
-		for (int item = 0; item < (inventoryArray.length); item++) 
+		for (int slot = 0; slot < (inventoryArray.length); slot++) 
 		{
-			Item obj = inventoryArray[item] as Item;
+			Item item = inventoryArray[slot] as Item;
 
-			if (obj.id == id)
+			if (item.id == id)
 				count++;
 		}
 		return count;
@@ -229,12 +229,12 @@ public class Inventory : MonoBehaviour {
 	public int GetNewItemsById(int id)
 	{
 		int count = 0;
-		for (int item = 0; item < (inventoryArray.length); item++) 
+		for (int slot = 0; slot < (inventoryArray.length); slot++) 
 		{
-			Item obj = inventoryArray[item] as Item;
+			Item item = inventoryArray[slot] as Item;
 			
-			if (obj.id == id)
-			if (obj.condition == 1)
+			if (item.id == id)
+			if (item.condition == 1)
 				count++;
 		}
 		return count;
@@ -243,12 +243,12 @@ public class Inventory : MonoBehaviour {
 	public int GetUsedItemsById(int id)
 	{
 		int count = 0;
-		for (int item = 0; item < (inventoryArray.length); item++) 
+		for (int slot = 0; slot < (inventoryArray.length); slot++) 
 		{
-			Item obj = inventoryArray[item] as Item;
+			Item item = inventoryArray[slot] as Item;
 			
-			if (obj.id == id)
-			if (!(obj.condition >= 1))
+			if (item.id == id)
+			if (!(item.condition >= 1))
 				count++;
 		}
 		return count;
@@ -285,7 +285,7 @@ public class Inventory : MonoBehaviour {
 		{
 			Item item = inventoryArray[i] as Item;
 			
-			var go = inventoryQuickMenu.transform.FindChild("Inventory Item UID"+item.uid) as Transform;
+			var go = inventoryQuickMenu.transform.FindChild("Inventory Item UID"+item.uid);
 			if (go)
 			{
 				var button = go.GetComponent(typeof(InventoryItem)) as InventoryItem;
@@ -303,16 +303,16 @@ public class Inventory : MonoBehaviour {
 		{
 			Item item = inventoryArray[i] as Item;
 			
-			var it = inventoryQuickMenu.transform.FindChild("Inventory Item UID"+item.uid) as Transform;
+			var it = inventoryQuickMenu.transform.FindChild("Inventory Item UID"+item.uid);
 			if (it)
 			{
-				Transform text4 = it.transform.FindChild("kondycjatext");
-				var label4 = text4.GetComponent(typeof(UILabel)) as UILabel;
-				label4.text = Mathf.FloorToInt(item.condition*100).ToString("0")+" %";
+				Transform conditionChild = it.transform.FindChild("kondycjatext");
+				var conditionLabel = conditionChild.GetComponent(typeof(UILabel)) as UILabel;
+				conditionLabel.text = Mathf.FloorToInt(item.condition*100).ToString("0")+" %";
 				UISlider slider = null;
 				UISprite sliderColor = null;
-				Transform text3 = it.transform.FindChild("Progress Bar");
-				slider = text3.GetComponent(typeof(UISlider)) as UISlider;
+				Transform progressBar = it.transform.FindChild("Progress Bar");
+				slider = progressBar.GetComponent(typeof(UISlider)) as UISlider;
 				sliderColor = slider.foreground.GetComponent(typeof(UISprite)) as UISprite;
 				slider.sliderValue = item.condition;
 				sliderColor.color = GetPartColor(item.condition);
@@ -344,21 +344,21 @@ public class Inventory : MonoBehaviour {
 			var it = NGUITools.AddChild(inventoryQuickMenu.gameObject, itemPrefab); NGUITools.SetActive(it, inventoryQuickMenu.gameObject.active);
 			it.transform.localPosition = Vector3.zero;
 			it.name = "Inventory Item UID"+item.uid;
-			Transform text = it.transform.FindChild("Texture");
-			var oTexture = text.GetComponent(typeof(UITexture)) as UITexture;
+			Transform textureChild = it.transform.FindChild("Texture");
+			var oTexture = textureChild.GetComponent(typeof(UITexture)) as UITexture;
 			oTexture.mainTexture = GetItemTex(item.id);
-			var rtr = text.GetComponent(typeof(RTReconnector)) as RTReconnector;
+			var rtr = textureChild.GetComponent(typeof(RTReconnector)) as RTReconnector;
 			rtr.id = item.id;
-			Transform text2 = it.transform.FindChild("Label");
-			var label = text2.GetComponent(typeof(UILabel)) as UILabel;
+			Transform labelChild = it.transform.FindChild("Label");
+			var label = labelChild.GetComponent(typeof(UILabel)) as UILabel;
 			label.text = GetItemText(item.id);
-			Transform text4 = it.transform.FindChild("kondycjatext");
-			var label4 = text4.GetComponent(typeof(UILabel)) as UILabel;
-			label4.text = Mathf.FloorToInt(item.condition*100).ToString("0")+" %";
+			Transform conditionChild = it.transform.FindChild("kondycjatext");
+			var conditionLabel = conditionChild.GetComponent(typeof(UILabel)) as UILabel;
+			conditionLabel.text = Mathf.FloorToInt(item.condition*100).ToString("0")+" %";
 			UISlider slider = null;
 			UISprite sliderColor = null;
-			Transform text3 = it.transform.FindChild("Progress Bar");
-			slider = text3.GetComponent(typeof(UISlider)) as UISlider;
+			Transform progressBar = it.transform.FindChild("Progress Bar");
+			slider = progressBar.GetComponent(typeof(UISlider)) as UISlider;
 			sliderColor = slider.foreground.GetComponent(typeof(UISprite)) as UISprite;
 			slider.sliderValue = item.condition;
 			sliderColor.color = GetPartColor(item.condition);
@@ -395,21 +395,21 @@ public class Inventory : MonoBehaviour {
 			var it = NGUITools.AddChild(inventoryMount.gameObject, itemPrefab);
 			it.name = "Inventory Item "+(100-Mathf.FloorToInt(item.condition*100)).ToString("000")+" Slot:"+ i;NGUITools.SetActive(it, inventoryMount.gameObject.active);
 			it.transform.localPosition = Vector3.zero;
-			Transform text = it.transform.FindChild("Texture");
-			var oTexture = text.GetComponent(typeof(UITexture)) as UITexture;
+			Transform textureChild = it.transform.FindChild("Texture");
+			var oTexture = textureChild.GetComponent(typeof(UITexture)) as UITexture;
 			oTexture.mainTexture = GetItemTex(item.id);
-			var rtr = text.GetComponent(typeof(RTReconnector)) as RTReconnector;
+			var rtr = textureChild.GetComponent(typeof(RTReconnector)) as RTReconnector;
 			rtr.id = item.id;
-			Transform text2 = it.transform.FindChild("Label");
-			var label = text2.GetComponent(typeof(UILabel)) as UILabel;
+			Transform labelChild = it.transform.FindChild("Label");
+			var label = labelChild.GetComponent(typeof(UILabel)) as UILabel;
 			label.text = GetItemText(item.id);
-			Transform text4 = it.transform.FindChild("kondycjatext");
-			var label4 = text4.GetComponent(typeof(UILabel)) as UILabel;
-			label4.text = Mathf.FloorToInt(item.condition*100).ToString("0")+" %";
+			Transform conditionChild = it.transform.FindChild("kondycjatext");
+			var conditionLabel = conditionChild.GetComponent(typeof(UILabel)) as UILabel;
+			conditionLabel.text = Mathf.FloorToInt(item.condition*100).ToString("0")+" %";
 			UISlider slider = null;
 			UISprite sliderColor = null;
-			Transform text3 = it.transform.FindChild("Progress Bar");
-			slider = text3.GetComponent(typeof(UISlider)) as UISlider;
+			Transform progressBar = it.transform.FindChild("Progress Bar");
+			slider = progressBar.GetComponent(typeof(UISlider)) as UISlider;
 			sliderColor = slider.foreground.GetComponent(typeof(UISprite)) as UISprite;
 			slider.sliderValue = item.condition;
 			sliderColor.color = GetPartColor(item.condition);
@@ -466,21 +466,21 @@ public class Inventory : MonoBehaviour {
 			var it = NGUITools.AddChild(inventoryRepair.gameObject, itemPrefab);
 			it.name = "Inventory Item "+Mathf.FloorToInt(item.condition*100).ToString("000")+" Slot:"+ i;NGUITools.SetActive(it, inventoryRepair.gameObject.active);
 			it.transform.localPosition = Vector3.zero;
-			Transform text = it.transform.FindChild("Texture");
-			var oTexture = text.GetComponent(typeof(UITexture)) as UITexture;
+			Transform textureChild = it.transform.FindChild("Texture");
+			var oTexture = textureChild.GetComponent(typeof(UITexture)) as UITexture;
 			oTexture.mainTexture = GetItemTex(item.id);
-			var rtr = text.GetComponent(typeof(RTReconnector)) as RTReconnector;
+			var rtr = textureChild.GetComponent(typeof(RTReconnector)) as RTReconnector;
 			rtr.id = item.id;
-			Transform text2 = it.transform.FindChild("Label");
-			var label = text2.GetComponent(typeof(UILabel)) as UILabel;
+			Transform labelChild = it.transform.FindChild("Label");
+			var label = labelChild.GetComponent(typeof(UILabel)) as UILabel;
 			label.text = GetItemText(item.id);
-			Transform text4 = it.transform.FindChild("kondycjatext");
-			var label4 = text4.GetComponent(typeof(UILabel)) as UILabel;
-			label4.text = Mathf.FloorToInt(item.condition*100).ToString("0")+" %";
+			Transform conditionChild = it.transform.FindChild("kondycjatext");
+			var conditionLabel = conditionChild.GetComponent(typeof(UILabel)) as UILabel;
+			conditionLabel.text = Mathf.FloorToInt(item.condition*100).ToString("0")+" %";
 			UISlider slider = null;
 			UISprite sliderColor = null;
-			Transform text3 = it.transform.FindChild("Progress Bar");
-			slider = text3.GetComponent(typeof(UISlider)) as UISlider;
+			Transform progressBar = it.transform.FindChild("Progress Bar");
+			slider = progressBar.GetComponent(typeof(UISlider)) as UISlider;
 			sliderColor = slider.foreground.GetComponent(typeof(UISprite)) as UISprite;
 			slider.sliderValue = item.condition;
 			sliderColor.color = GetPartColor(item.condition);
@@ -521,19 +521,19 @@ public class Inventory : MonoBehaviour {
 			var it = NGUITools.AddChild(inventoryShopMenu.gameObject, itemShopPrefab); NGUITools.SetActive(it, inventoryShopMenu.gameObject.active);
 			it.transform.localPosition = Vector3.zero;
 			it.name = GetItemText(index);
-			Transform text = it.transform.FindChild("Texture");
-			var oTexture = text.GetComponent(typeof(UITexture)) as UITexture;
+			Transform textureChild = it.transform.FindChild("Texture");
+			var oTexture = textureChild.GetComponent(typeof(UITexture)) as UITexture;
 			oTexture.mainTexture  = GetItemTex(index);
-			var rtr = text.GetComponent(typeof(RTReconnector)) as RTReconnector;
+			var rtr = textureChild.GetComponent(typeof(RTReconnector)) as RTReconnector;
 			rtr.id = index;
-			Transform text2 = it.transform.FindChild("Label");
-			var label = text2.GetComponent(typeof(UILabel)) as UILabel;
+			Transform labelChild = it.transform.FindChild("Label");
+			var label = labelChild.GetComponent(typeof(UILabel)) as UILabel;
 			label.text = GetItemText(index);
 			var price = pS.price;
 
-			Transform text4 = it.transform.FindChild("kondycjatext");
-			var label4 = text4.GetComponent(typeof(UILabel)) as UILabel;
-			label4.text = price.ToString("0")+" "+Localization.instance.Get("GUI_Waluta");
+			Transform conditionChild = it.transform.FindChild("kondycjatext");
+			var conditionLabel = conditionChild.GetComponent(typeof(UILabel)) as UILabel;
+			conditionLabel.text = price.ToString("0")+" "+Localization.instance.Get("GUI_Waluta");
 			var button = it.GetComponent(typeof(InventoryItem)) as InventoryItem;
 			button.id = index;
 			button.buy = true;
@@ -567,22 +567,22 @@ public class Inventory : MonoBehaviour {
 			var it = NGUITools.AddChild(inventoryShop3Menu.gameObject, itemShopPrefab); NGUITools.SetActive(it, inventoryShop3Menu.gameObject.active);
 			it.transform.localPosition = Vector3.zero;
 			it.name = GetItemText(index);
-			Transform text = it.transform.FindChild("Texture");
-			var oTexture = text.GetComponent(typeof(UITexture)) as UITexture;
+			Transform textureChild = it.transform.FindChild("Texture");
+			var oTexture = textureChild.GetComponent(typeof(UITexture)) as UITexture;
 			oTexture.mainTexture  = GetItemTex(index);
-			var rtr = text.GetComponent(typeof(RTReconnector)) as RTReconnector;
+			var rtr = textureChild.GetComponent(typeof(RTReconnector)) as RTReconnector;
 			rtr.id = index;
-			Transform text2 = it.transform.FindChild("Label");
-			var label = text2.GetComponent(typeof(UILabel)) as UILabel;
+			Transform labelChild = it.transform.FindChild("Label");
+			var label = labelChild.GetComponent(typeof(UILabel)) as UILabel;
 			label.text = GetItemText(index);
 			var cond = Random.Range(0.05f, 0.9f);
 
 			var price = pS.price;
 			price = (int)(price*Random.Range(0.1f, 0.9f));
 	
-			Transform text4 = it.transform.FindChild("kondycjatext");
-			var label4 = text4.GetComponent(typeof(UILabel)) as UILabel;
-			label4.text = price.ToString("0")+" "+Localization.instance.Get("GUI_Waluta");
+			Transform conditionChild = it.transform.FindChild("kondycjatext");
+			var conditionLabel = conditionChild.GetComponent(typeof(UILabel)) as UILabel;
+			conditionLabel.text = price.ToString("0")+" "+Localization.instance.Get("GUI_Waluta");
 			var button = it.GetComponent(typeof(InventoryItem)) as InventoryItem;
 			button.id = index;
 			button.buy = true;
@@ -676,7 +676,7 @@ public class Inventory : MonoBehaviour {
 	public void Init () {
 		GameObject root = new GameObject("#Inventory Generated");
 
-		GameObject camera = new GameObject("Inventory Camera", typeof(Camera)) as GameObject;
+		GameObject camera = new GameObject("Inventory Camera", typeof(Camera));
 		camera.transform.parent = root.transform;
 		inventoryCam = camera.camera;
 		inventoryCam.cullingMask = 131072;

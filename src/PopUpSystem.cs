@@ -31,7 +31,7 @@ public class PopUpSystem : MonoBehaviour
     {
         if (PopUpSystem.m_Instance == null)
         {
-            PopUpSystem.m_Instance = (PopUpSystem)(UnityEngine.Object) UnityEngine.Object.FindObjectOfType(typeof(PopUpSystem));
+            PopUpSystem.m_Instance = (PopUpSystem)UnityEngine.Object.FindObjectOfType(typeof(PopUpSystem));
         }
         return PopUpSystem.m_Instance;
     }
@@ -82,18 +82,17 @@ public class PopUpSystem : MonoBehaviour
         }
     }
     
-    public virtual void SetText(string a, string b)
+    public virtual void SetText(string titleText, string bodyText)
     {
-        this.title.text = a;
-        this.text.text = b;
+        this.title.text = titleText;
+        this.text.text = bodyText;
     }
     
     public virtual void SetColor(Color c)
     {
         this.color.color = c;
-        float a = 0.75f;
 		Color color = this.color.color;
-        color.a = a;
+        color.a = 0.75f;
 		this.color.color = color;
     }
     
