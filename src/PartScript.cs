@@ -92,19 +92,19 @@ public virtual void SetLayerRecursively (int newLayer) {
 }
 
 public virtual Transform GetNextMountObject () {
-	Transform return1 = transform;
+	Transform next = transform;
 	if (MountObjects.Length>0) {
 		foreach (MountObject m in MountObjects) {
 			if (!mountMode && !m.IsUnmounted()  ) {
-				return1 = m.transform;
+				next = m.transform;
 			}
 			else 
 			if (mountMode && m.IsUnmounted()  ) {
-				return1 = m.transform;
+				next = m.transform;
 			}
 		}
 	}
-	return return1;
+	return next;
 }
 
 public virtual void AddToBlockedBy(PartScript obj) {

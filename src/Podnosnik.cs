@@ -94,7 +94,7 @@ public class Podnosnik : MonoBehaviour
 			position.y = a;
             this.transform.position = position;
             this.GetStartPosRot();
-            this.UpdateModel((float)0);
+            this.UpdateModel(0f);
         }
     }
     
@@ -163,7 +163,7 @@ public class Podnosnik : MonoBehaviour
 			position.y = a;
 			this.connectedGO.position = position;
 		}
-		this.UpdateModel((float)0);
+		this.UpdateModel(0f);
         this.isMoving = false;
         this.up = false;
     }
@@ -201,13 +201,13 @@ public class Podnosnik : MonoBehaviour
         position = this.suwakB.position;
 		position.x = g;
 		this.suwakB.position = position;
-		float h = (float)0;
-        ou = this.oldRot_ramieF * Quaternion.Euler(new Vector3((float)-40 * timer, h, h));
-        ob = this.oldRot_ramieB * Quaternion.Euler(new Vector3((float)40 * timer, h, h));
+		float h = 0;
+        ou = this.oldRot_ramieF * Quaternion.Euler(new Vector3(-40 * timer, h, h));
+        ob = this.oldRot_ramieB * Quaternion.Euler(new Vector3(40 * timer, h, h));
         this.ramieF.rotation = ou;
         this.ramieB.rotation = ob;
-        ou = this.oldRot_najazdF * Quaternion.Euler(new Vector3((float)-90 * timer, h, h));
-        ob = this.oldRot_najazdB * Quaternion.Euler(new Vector3((float)-90 * timer, h, h));
+        ou = this.oldRot_najazdF * Quaternion.Euler(new Vector3(-90 * timer, h, h));
+        ob = this.oldRot_najazdB * Quaternion.Euler(new Vector3(-90 * timer, h, h));
         this.najazdF.rotation = ou;
         this.najazdB.rotation = ob;
     }

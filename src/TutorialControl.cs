@@ -42,19 +42,17 @@ public class TutorialControl : MonoBehaviour
 		Debug.Log("Run Tutorial");
 		if (GameScript.Get().mission == 0)
 		{
-			((CameraFade)Camera.main.GetComponent(typeof(CameraFade))).StartFade(new Color((float)0, (float)0, (float)0, (float)0), (float)2);
+			((CameraFade)Camera.main.GetComponent(typeof(CameraFade))).StartFade(new Color(0, 0, 0, 0), 2);
 			print("Tutorial 1");
 			yield return new WaitForSeconds(1f);
 			gamescript.StartCoroutine_Auto(gamescript.ChangeMode(13));
-			for (int _53 = 0; _53 < stageAction[0].stage_enable.Length; _53++)
+			for (int i = 0; i < stageAction[0].stage_enable.Length; i++)
 			{
-				GameObject item_52 = stageAction[0].stage_enable[_53];
-				item_52.SetActiveRecursively(true);
+				stageAction[0].stage_enable[i].SetActiveRecursively(true);
 			}
-			for (int _54 = 0; _54 < stageAction[0].stage_disable.Length; _54++)
+			for (int i = 0; i < stageAction[0].stage_disable.Length; i++)
 			{
-				GameObject item_53 = stageAction[0].stage_disable[_54];
-				item_53.SetActiveRecursively(false);
+				stageAction[0].stage_disable[i].SetActiveRecursively(false);
 			}
 			yield return new WaitForSeconds(1f);
 			while (stageAction[0].stage_enable[0].active)
@@ -69,15 +67,13 @@ public class TutorialControl : MonoBehaviour
 			print("Tutorial 2");
 			yield return new WaitForSeconds(1f);
 			gamescript.StartCoroutine_Auto(gamescript.ChangeMode(13));
-			for (int _55 = 0; _55 < stageAction[1].stage_enable.Length; _55++)
+			for (int i = 0; i < stageAction[1].stage_enable.Length; i++)
 			{
-				GameObject item_54 = stageAction[1].stage_enable[_55];
-				item_54.SetActiveRecursively(true);
+				stageAction[1].stage_enable[i].SetActiveRecursively(true);
 			}
-			for (int _56 = 0; _56 < stageAction[1].stage_disable.Length; _56++)
+			for (int i = 0; i < stageAction[1].stage_disable.Length; i++)
 			{
-				GameObject item_55 = stageAction[1].stage_disable[_56];
-				item_55.SetActiveRecursively(false);
+				stageAction[1].stage_disable[i].SetActiveRecursively(false);
 			}
 			while (stageAction[1].stage_enable[0].active)
 			{
@@ -91,15 +87,13 @@ public class TutorialControl : MonoBehaviour
 			print("Tutorial 3");
 			yield return new WaitForSeconds(4f);
 			gamescript.StartCoroutine_Auto(gamescript.ChangeMode(13));
-			for (int _57 = 0; _57 < stageAction[2].stage_enable.Length; _57++)
+			for (int i = 0; i < stageAction[2].stage_enable.Length; i++)
 			{
-				GameObject item_56 = stageAction[2].stage_enable[_57];
-				item_56.SetActiveRecursively(true);
+				stageAction[2].stage_enable[i].SetActiveRecursively(true);
 			}
-			for (int _58 = 0; _58 < stageAction[2].stage_disable.Length; _58++)
+			for (int i = 0; i < stageAction[2].stage_disable.Length; i++)
 			{
-				GameObject item_57 = stageAction[2].stage_disable[_58];
-				item_57.SetActiveRecursively(false);
+				stageAction[2].stage_disable[i].SetActiveRecursively(false);
 			}
 			while (stageAction[2].stage_enable[0].active)
 			{
@@ -119,15 +113,13 @@ public class TutorialControl : MonoBehaviour
 				GameScript.Get().tutorial[0] = true;
 				yield return new WaitForSeconds(1f);
 				gamescript.StartCoroutine_Auto(gamescript.ChangeMode(13));
-				for (int _59 = 0; _59 < stageAction1[0].stage_enable.Length; _59++)
+				for (int i = 0; i < stageAction1[0].stage_enable.Length; i++)
 				{
-					GameObject item_58 = stageAction1[0].stage_enable[_59];
-					item_58.SetActiveRecursively(true);
+					stageAction1[0].stage_enable[i].SetActiveRecursively(true);
 				}
-				for (int _60 = 0; _60 < stageAction1[0].stage_disable.Length; _60++)
+				for (int i = 0; i < stageAction1[0].stage_disable.Length; i++)
 				{
-					GameObject item_59 = stageAction1[0].stage_disable[_60];
-					item_59.SetActiveRecursively(false);
+					stageAction1[0].stage_disable[i].SetActiveRecursively(false);
 				}
 				while (stageAction1[0].stage_enable[0].active)
 				{
@@ -143,15 +135,13 @@ public class TutorialControl : MonoBehaviour
 				}
 				GameScript.Get().tutorial[1] = true;
 				gamescript.StartCoroutine_Auto(gamescript.ChangeMode(13));
-				for (int _61 = 0; _61 < stageAction1[1].stage_enable.Length; _61++)
+				for (int i = 0; i < stageAction1[1].stage_enable.Length; i++)
 				{
-					GameObject item_60 = stageAction1[1].stage_enable[_61];
-					item_60.SetActiveRecursively(true);
+					stageAction1[1].stage_enable[i].SetActiveRecursively(true);
 				}
-				for (int _62 = 0; _62 < stageAction1[1].stage_disable.Length; _62++)
+				for (int i = 0; i < stageAction1[1].stage_disable.Length; i++)
 				{
-					GameObject item_61 = stageAction1[1].stage_disable[_62];
-					item_61.SetActiveRecursively(false);
+					stageAction1[1].stage_disable[i].SetActiveRecursively(false);
 				}
 				while (stageAction1[1].stage_enable[0].active)
 				{
@@ -168,15 +158,13 @@ public class TutorialControl : MonoBehaviour
 				GameScript.Get().tutorial[2] = true;
 				yield return new WaitForSeconds(0.5f);
 				gamescript.StartCoroutine_Auto(gamescript.ChangeMode(13));
-				for (int _63 = 0; _63 < stageAction1[2].stage_enable.Length; _63++)
+				for (int i = 0; i < stageAction1[2].stage_enable.Length; i++)
 				{
-					GameObject item_62 = stageAction1[2].stage_enable[_63];
-					item_62.SetActiveRecursively(true);
+					stageAction1[2].stage_enable[i].SetActiveRecursively(true);
 				}
-				for (int _64 = 0; _64 < stageAction1[2].stage_disable.Length; _64++)
+				for (int i = 0; i < stageAction1[2].stage_disable.Length; i++)
 				{
-					GameObject item_63 = stageAction1[2].stage_disable[_64];
-					item_63.SetActiveRecursively(false);
+					stageAction1[2].stage_disable[i].SetActiveRecursively(false);
 				}
 				while (stageAction1[2].stage_enable[0].active)
 				{
@@ -193,29 +181,25 @@ public class TutorialControl : MonoBehaviour
 				GameScript.Get().tutorial[3] = true;
 				yield return new WaitForSeconds(0.5f);
 				gamescript.StartCoroutine_Auto(gamescript.ChangeMode(13));
-				for (int _65 = 0; _65 < stageAction1[3].stage_enable.Length; _65++)
+				for (int i = 0; i < stageAction1[3].stage_enable.Length; i++)
 				{
-					GameObject item_64 = stageAction1[3].stage_enable[_65];
-					item_64.SetActiveRecursively(true);
+					stageAction1[3].stage_enable[i].SetActiveRecursively(true);
 				}
-				for (int _66 = 0; _66 < stageAction1[3].stage_disable.Length; _66++)
+				for (int i = 0; i < stageAction1[3].stage_disable.Length; i++)
 				{
-					GameObject item_65 = stageAction1[3].stage_disable[_66];
-					item_65.SetActiveRecursively(false);
+					stageAction1[3].stage_disable[i].SetActiveRecursively(false);
 				}
 				while (stageAction1[3].stage_enable[0].active)
 				{
 					yield return null;
 				}
-				for (int _67 = 0; _67 < stageAction1[4].stage_enable.Length; _67++)
+				for (int i = 0; i < stageAction1[4].stage_enable.Length; i++)
 				{
-					GameObject item_66 = stageAction1[4].stage_enable[_67];
-					item_66.SetActiveRecursively(true);
+					stageAction1[4].stage_enable[i].SetActiveRecursively(true);
 				}
-				for (int _68 = 0; _68 < stageAction1[4].stage_disable.Length; _68++)
+				for (int i = 0; i < stageAction1[4].stage_disable.Length; i++)
 				{
-					GameObject item_67 = stageAction1[4].stage_disable[_68];
-					item_67.SetActiveRecursively(false);
+					stageAction1[4].stage_disable[i].SetActiveRecursively(false);
 				}
 				while (stageAction1[4].stage_enable[0].active)
 				{
@@ -232,15 +216,13 @@ public class TutorialControl : MonoBehaviour
 				GameScript.Get().tutorial[4] = true;
 				yield return new WaitForSeconds(0.5f);
 				gamescript.StartCoroutine_Auto(gamescript.ChangeMode(13));
-				for (int _69 = 0; _69 < stageAction1[5].stage_enable.Length; _69++)
+				for (int i = 0; i < stageAction1[5].stage_enable.Length; i++)
 				{
-					GameObject item_68 = stageAction1[5].stage_enable[_69];
-					item_68.SetActiveRecursively(true);
+					stageAction1[5].stage_enable[i].SetActiveRecursively(true);
 				}
-				for (int _70 = 0; _70 < stageAction1[5].stage_disable.Length; _70++)
+				for (int i = 0; i < stageAction1[5].stage_disable.Length; i++)
 				{
-					GameObject item_69 = stageAction1[5].stage_disable[_70];
-					item_69.SetActiveRecursively(false);
+					stageAction1[5].stage_disable[i].SetActiveRecursively(false);
 				}
 				while (stageAction1[5].stage_enable[0].active)
 				{
@@ -257,15 +239,13 @@ public class TutorialControl : MonoBehaviour
 				GameScript.Get().tutorial[5] = true;
 				yield return new WaitForSeconds(0.5f);
 				gamescript.StartCoroutine_Auto(gamescript.ChangeMode(13));
-				for (int _71 = 0; _71 < stageAction1[6].stage_enable.Length; _71++)
+				for (int i = 0; i < stageAction1[6].stage_enable.Length; i++)
 				{
-					GameObject item_70 = stageAction1[6].stage_enable[_71];
-					item_70.SetActiveRecursively(true);
+					stageAction1[6].stage_enable[i].SetActiveRecursively(true);
 				}
-				for (int _72 = 0; _72 < stageAction1[6].stage_disable.Length; _72++)
+				for (int i = 0; i < stageAction1[6].stage_disable.Length; i++)
 				{
-					GameObject item_71 = stageAction1[6].stage_disable[_72];
-					item_71.SetActiveRecursively(false);
+					stageAction1[6].stage_disable[i].SetActiveRecursively(false);
 				}
 				while (stageAction1[6].stage_enable[0].active)
 				{
@@ -282,15 +262,13 @@ public class TutorialControl : MonoBehaviour
 				GameScript.Get().tutorial[6] = true;
 				yield return new WaitForSeconds(0.5f);
 				gamescript.StartCoroutine_Auto(gamescript.ChangeMode(13));
-				for (int _73 = 0; _73 < stageAction1[7].stage_enable.Length; _73++)
+				for (int i = 0; i < stageAction1[7].stage_enable.Length; i++)
 				{
-					GameObject item_72 = stageAction1[7].stage_enable[_73];
-					item_72.SetActiveRecursively(true);
+					stageAction1[7].stage_enable[i].SetActiveRecursively(true);
 				}
-				for (int _74 = 0; _74 < stageAction1[7].stage_disable.Length; _74++)
+				for (int i = 0; i < stageAction1[7].stage_disable.Length; i++)
 				{
-					GameObject item_73 = stageAction1[7].stage_disable[_74];
-					item_73.SetActiveRecursively(false);
+					stageAction1[7].stage_disable[i].SetActiveRecursively(false);
 				}
 				while (stageAction1[7].stage_enable[0].active)
 				{
