@@ -224,8 +224,8 @@ public class GlobalData : MonoBehaviour //data for transition between scenes, gl
 		if(textasset)
 		{
 			XmlSerializer xmlSerializer = new XmlSerializer(typeof(MissionContainer));
-			StringReader String = new StringReader(textasset.text);
-			missiondata = xmlSerializer.Deserialize(String) as MissionContainer;
+			StringReader reader = new StringReader(textasset.text);
+			missiondata = xmlSerializer.Deserialize(reader) as MissionContainer;
 			
 			missiondata.desc = "mission"+missionOrdered[no];
 		}

@@ -84,10 +84,10 @@ public class DevButton : MonoBehaviour
 	}
 	
 	public virtual  void  SendMsgMsg ( string  str  ){
-		string[] str2;
-		str2 = str.Split(" "[0]);
-		if (str2.Length>1)
-			GameScript.Get().SendMessage(str2[0], float.Parse(str2[1]));
+		string[] words;
+		words = str.Split(" "[0]);
+		if (words.Length>1)
+			GameScript.Get().SendMessage(words[0], float.Parse(words[1]));
 		else
 			GameScript.Get().SendMessage(str);
 	}

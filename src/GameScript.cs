@@ -220,7 +220,7 @@ public class GameScript : MonoBehaviour
 	{
 		if(GlobalData.endlessMode) return;
 		GlobalData.restart = true;
-		Loading.LoadScene((string)GlobalData.Get().missiondata.map);
+		Loading.LoadScene(GlobalData.Get().missiondata.map);
 	}
 
 	// the radio icon: the next station, off after the last one

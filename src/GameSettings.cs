@@ -346,16 +346,16 @@ public class GameSettings : MonoBehaviour {
 		if (showBlockedPartsPopUp) showBlockedPartsPopUp.SetItemByIndex((!showBlockedParts)?0:1);
 		
 		if (languagePopUp) {
-			System.Collections.Generic.List<string> items2 = null;
-			items2 = new System.Collections.Generic.List<string>();
+			System.Collections.Generic.List<string> languageNames = null;
+			languageNames = new System.Collections.Generic.List<string>();
 			
 			int i = 0;
 			foreach(var t in Localization.instance.languages) {
-				items2.Add(locName[i]);
+				languageNames.Add(locName[i]);
 				i++;
 			}
 			
-			languagePopUp.items = items2;
+			languagePopUp.items = languageNames;
 			languagePopUp.SetItemByIndex(Localization.instance.currentLanguageInt);
 		}
 		

@@ -26,8 +26,8 @@ public class GameplayScript :MonoBehaviour
 	
 	public virtual IEnumerator LoadMission(int no)
 	{
-		((CameraFade)Camera.main.GetComponent(typeof(CameraFade))).SetScreenOverlayColor(new Color((float)0, (float)0, (float)0, (float)0));
-		((CameraFade)Camera.main.GetComponent(typeof(CameraFade))).StartFade(new Color((float)0, (float)0, (float)0, (float)1), 2f);
+		((CameraFade)Camera.main.GetComponent(typeof(CameraFade))).SetScreenOverlayColor(new Color(0, 0, 0, 0));
+		((CameraFade)Camera.main.GetComponent(typeof(CameraFade))).StartFade(new Color(0, 0, 0, 1), 2f);
 		yield return new WaitForSeconds(2f);
 		GameScript.carLoadedName = string.Empty;
 		GameScript.Get().mission = no;
@@ -37,15 +37,15 @@ public class GameplayScript :MonoBehaviour
 		GlobalData.TunedVal = 0;
 		GlobalData.Get().SaveData();
 		GlobalData.Get().LoadMissionData(GameScript.Get().mission);
-		Loading.LoadScene((string)GlobalData.Get().missiondata.map);
+		Loading.LoadScene(GlobalData.Get().missiondata.map);
 		yield break;
 	}
 	
 	public virtual IEnumerator NextMission()
 	{
 		if (GameScript.Get().mission == GlobalData.Get().GetLastMissionNumber()) {
-			((CameraFade)Camera.main.GetComponent(typeof(CameraFade))).SetScreenOverlayColor(new Color((float)0, (float)0, (float)0, (float)0));
-			((CameraFade)Camera.main.GetComponent(typeof(CameraFade))).StartFade(new Color((float)0, (float)0, (float)0, (float)1), 2f);
+			((CameraFade)Camera.main.GetComponent(typeof(CameraFade))).SetScreenOverlayColor(new Color(0, 0, 0, 0));
+			((CameraFade)Camera.main.GetComponent(typeof(CameraFade))).StartFade(new Color(0, 0, 0, 1), 2f);
 			yield return new WaitForSeconds(2f);
 			Debug.Log("Last mission");
 			if (PlayerPrefs.GetInt("endLessCounter", -1) == -1) {
@@ -56,8 +56,8 @@ public class GameplayScript :MonoBehaviour
 			Loading.LoadScene("menu");
 		}
 		else {
-			((CameraFade)Camera.main.GetComponent(typeof(CameraFade))).SetScreenOverlayColor(new Color((float)0, (float)0, (float)0, (float)0));
-			((CameraFade)Camera.main.GetComponent(typeof(CameraFade))).StartFade(new Color((float)0, (float)0, (float)0, (float)1), 2f);
+			((CameraFade)Camera.main.GetComponent(typeof(CameraFade))).SetScreenOverlayColor(new Color(0, 0, 0, 0));
+			((CameraFade)Camera.main.GetComponent(typeof(CameraFade))).StartFade(new Color(0, 0, 0, 1), 2f);
 			yield return new WaitForSeconds(2f);
 			GameScript.carLoadedName = string.Empty;
 			if (!GlobalData.endlessMode) {
@@ -79,7 +79,7 @@ public class GameplayScript :MonoBehaviour
 					}
 					PlayerPrefs.Save();
 				}
-				Loading.LoadScene((string)GlobalData.Get().missiondata.map);
+				Loading.LoadScene(GlobalData.Get().missiondata.map);
 			}
 			else {
 				GlobalData.carOilLevel = 0;
@@ -114,15 +114,15 @@ public class GameplayScript :MonoBehaviour
 		else {
 			GlobalData.Get().LoadData();
 		}
-		bool loadSave = default(bool);
+		bool newMission = default(bool);
 		if (!(GlobalData.endlessMode)) {
 			if ((GlobalData.Get().data.car != string.Empty) && (GlobalData.Get().data.mission >= 1)) {
-				loadSave = false;
+				newMission = false;
 			}
 			else {
-				loadSave = true;
+				newMission = true;
 			}
-			if (!(loadSave)) {
+			if (!(newMission)) {
 				Debug.Log("Loading from Save");
 				GlobalData.Get().LoadMissionData(GlobalData.Get().data.mission);
 				GlobalData.Get().StartCoroutine(GlobalData.Get().AssignLoadData(true));
@@ -153,18 +153,18 @@ public class GameplayScript :MonoBehaviour
 			while (!(GameScript.Get().CarLoaded())) {
 				yield return 0;
 			}
-			if (loadSave) {
+			if (newMission) {
 				GlobalData.Get().SaveData();
 			}
 		}
 		else {
 			if (GlobalData.Get().data.car != string.Empty) {
-				loadSave = false;
+				newMission = false;
 			}
 			else {
-				loadSave = true;
+				newMission = true;
 			}
-			if (!(loadSave)) {
+			if (!(newMission)) {
 				Debug.Log("Loading from Save");
 				GlobalData.Get().LoadMissionData(GlobalData.Get().data.mission);
 				GlobalData.Get().StartCoroutine(GlobalData.Get().AssignLoadData(true));
@@ -188,10 +188,10 @@ public class GameplayScript :MonoBehaviour
 				GlobalData.Get().data.carOilCondition = GlobalData.carOilCondition;
 				GameScript.Get().StartCoroutine(GameScript.Get().SetCarColorCondition(RGBrandomedColor, GlobalData.Get().data.em_carGlobalCondition));
 				PartScript[] parts = (PartScript[])UnityEngine.Object.FindObjectsOfType(typeof(PartScript));
-				int ran = UnityEngine.Random.Range(4, 15);
+				int partsToBreak = UnityEngine.Random.Range(4, 15);
 				int count = 0;
 				int price = 0;
-				while (count < ran) {
+				while (count < partsToBreak) {
 					int no = UnityEngine.Random.Range(0, parts.Length);
 					if (parts[no].gameObject.layer != 17 && !parts[no].notInShop && !parts[no].permaExamined && !parts[no].unSelectable) {
 						parts[no].SetCondition(UnityEngine.Random.Range(0.0f, 0.25f));
@@ -237,11 +237,11 @@ public class GameplayScript :MonoBehaviour
 			while (!(GameScript.Get().CarLoaded())) {
 				yield return 0;
 			}
-			if (loadSave) {
+			if (newMission) {
 				GlobalData.Get().SaveData();
 			}
 		}
-		((CameraFade)Camera.main.GetComponent(typeof(CameraFade))).StartFade(new Color((float)0, (float)0, (float)0, (float)0), 2f);
+		((CameraFade)Camera.main.GetComponent(typeof(CameraFade))).StartFade(new Color(0, 0, 0, 0), 2f);
 		yield break;
 	}
 
@@ -274,18 +274,18 @@ public class GameplayScript :MonoBehaviour
 				int goalsNo = 1;
 				MissionGoalContainer[] goals = GlobalData.Get().missiondata.Goals;
 				for (int _i = 0; _i < goals.Length; _i++) {
-					MissionGoalContainer wtf = goals[_i];
+					MissionGoalContainer goal = goals[_i];
 					(SaveFile).WriteLine(("({0}) " + (Localization.instance.Get(((GlobalData.Get().missiondata.desc) + ("goal" + goalsNo))))), goalsNo);
-					int[] goalParams = wtf.param;
+					int[] goalParams = goal.param;
 					for (int fe = 0; fe < goalParams.Length; fe++) {
-						int PARAMs = goalParams[fe];
+						int partNo = goalParams[fe];
 						if (GlobalData.Get().missiondata.Parts.Length > 0) {
-							GameObject partObj = UnityEngine.GameObject.Find(GlobalData.Get().missiondata.Parts[PARAMs].path);
-							PartScript partInVar = partObj ? (PartScript)partObj.GetComponent(typeof(PartScript)) : null;
-							(SaveFile).WriteLine("{0} -> {4} | {1} , Con: {2}, Miss: {3}", wtf.goal, GlobalData.Get().missiondata.Parts[PARAMs].path, GlobalData.Get().missiondata.Parts[PARAMs].condition, GlobalData.Get().missiondata.Parts[PARAMs].missing , partInVar ? Inventory.Get().GetItemText(partInVar.id) : "cannot find part");
+							GameObject partObj = UnityEngine.GameObject.Find(GlobalData.Get().missiondata.Parts[partNo].path);
+							PartScript part = partObj ? (PartScript)partObj.GetComponent(typeof(PartScript)) : null;
+							(SaveFile).WriteLine("{0} -> {4} | {1} , Con: {2}, Miss: {3}", goal.goal, GlobalData.Get().missiondata.Parts[partNo].path, GlobalData.Get().missiondata.Parts[partNo].condition, GlobalData.Get().missiondata.Parts[partNo].missing , part ? Inventory.Get().GetItemText(part.id) : "cannot find part");
 						}
 						else {
-							(SaveFile).WriteLine("{0}", wtf.goal);
+							(SaveFile).WriteLine("{0}", goal.goal);
 						}
 					}
 					(SaveFile).WriteLine(string.Empty);
@@ -325,19 +325,19 @@ public class GameplayScript :MonoBehaviour
 				int goalsNo = 1;
 				MissionGoalContainer[] goals = GlobalData.Get().missiondata.Goals;
 				for (int _i = 0; _i < goals.Length; _i++) {
-					MissionGoalContainer wtf = goals[_i];
-					if ((wtf.goal == "Oil") || (wtf.goal == "Repair_Oil")) {
+					MissionGoalContainer goal = goals[_i];
+					if ((goal.goal == "Oil") || (goal.goal == "Repair_Oil")) {
 						SummOil = "X";
 					}
-					if (wtf.goal.Contains("Chiptuning")) {
+					if (goal.goal.Contains("Chiptuning")) {
 						SummChip = "X";
 					}
-					if ((wtf.goal == "Repair") || (wtf.goal == "Repair_Oil")) {
-						int[] goalParams = wtf.param;
+					if ((goal.goal == "Repair") || (goal.goal == "Repair_Oil")) {
+						int[] goalParams = goal.param;
 						for (int fe = 0; fe < goalParams.Length; fe++) {
-							int PARAMs = goalParams[fe];
+							int partNo = goalParams[fe];
 							if (GlobalData.Get().missiondata.Parts.Length > 0) {
-								GameObject partObj = UnityEngine.GameObject.Find(GlobalData.Get().missiondata.Parts[PARAMs].path);
+								GameObject partObj = UnityEngine.GameObject.Find(GlobalData.Get().missiondata.Parts[partNo].path);
 								PartScript part = partObj ? (PartScript)partObj.GetComponent(typeof(PartScript)) : null;
 								if (part && part.partGroup == 5) {
 									SummEngine = "X";
@@ -352,12 +352,12 @@ public class GameplayScript :MonoBehaviour
 									summGood += part.price;
 								}
 								else {
-									(SaveFile).WriteLine("cannot find part : {0}", GlobalData.Get().missiondata.Parts[PARAMs].path);
+									(SaveFile).WriteLine("cannot find part : {0}", GlobalData.Get().missiondata.Parts[partNo].path);
 								}
 							}
 						}
 					}
-					summPartsUsed += wtf.param.Length;
+					summPartsUsed += goal.param.Length;
 					goalsNo++;
 				}
 				AfterBalance += GlobalData.Get().missiondata.pay - summGood;
