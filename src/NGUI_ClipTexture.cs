@@ -20,17 +20,14 @@ public class NGUI_ClipTexture : MonoBehaviour
 	{
 		amount = Mathf.Clamp01(amount);
 		
-		float offset = amount;
 		Rect uvRect = tex.uvRect;
 		
-		uvRect.x = offset;
+		uvRect.x = amount;
 		
 		tex.uvRect = uvRect;
 		
-		float asa = pos.x + orgWidth * amount;
-		
 		Vector3 newPos = transform.position;
-		newPos.x = asa;
+		newPos.x = pos.x + orgWidth * amount;
 		transform.position = newPos;
 	}
 	

@@ -13,8 +13,7 @@ public class RandomEx : MonoBehaviour
 
     public virtual void Boom()
     {
-        GameObject temp = boom[UnityEngine.Random.RandomRange(0, boom.Length)];
-        Instantiate(temp, transform.position, transform.rotation);
+        Instantiate(boom[UnityEngine.Random.RandomRange(0, boom.Length)], transform.position, transform.rotation);
     }
 
     public virtual void Main() { }

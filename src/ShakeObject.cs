@@ -14,10 +14,10 @@ public class ShakeObject : MonoBehaviour
 	
 	public void  Update (){
 		
-		Vector3 k = Vector3.Scale(HelpClass.Noise(0.5f),new Vector3(1f,1f,1f));
-		Vector3 K = lastRot;
-			K.x += k.x;K.y += k.y;K.z += k.z;
-		transform.rotation = Quaternion.Lerp(transform.rotation,Quaternion.Euler(K.x,K.y,K.z),Time.deltaTime*10);
+		Vector3 noise = Vector3.Scale(HelpClass.Noise(0.5f),new Vector3(1f,1f,1f));
+		Vector3 target = lastRot;
+			target.x += noise.x;target.y += noise.y;target.z += noise.z;
+		transform.rotation = Quaternion.Lerp(transform.rotation,Quaternion.Euler(target.x,target.y,target.z),Time.deltaTime*10);
 		
 		lastRot = transform.rotation.eulerAngles;
 	}

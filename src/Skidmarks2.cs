@@ -122,7 +122,6 @@ void LateUpdate() {
    Vector2[] uvs = new Vector2[numActive*4];
    int[] triangles = new int[numActive*6];
    
-   int quadCount = numActive;
    // Reused as the output quad cursor.
    numActive = 0;
    for(i = 0; i < numMarks && i < maxMarks; i++) {

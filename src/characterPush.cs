@@ -37,7 +37,7 @@ public class characterPush : MonoBehaviour
 			{
 				return;
 			}
-			Vector3 pushDir = new Vector3(hit.moveDirection.x, (float)0, hit.moveDirection.z);
+			Vector3 pushDir = new Vector3(hit.moveDirection.x, 0, hit.moveDirection.z);
 			attachedRigidbody.AddForce(pushDir * pushPower, ForceMode.Impulse);
 		}
 	}

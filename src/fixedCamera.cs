@@ -57,7 +57,7 @@ public class fixedCamera : UnityEngine.MonoBehaviour
             this.maxYdegCalc = new UnityEngine.Vector2(UnityEngine.Mathf.Clamp(this.srY + this.maxYdeg.x, -360, 360), UnityEngine.Mathf.Clamp(this.srY + this.maxYdeg.y, -360, 360));
             // Stored so Zoom(false) can return to the starting field of view; needs a Camera on
             // this object.
-            this.orgFOV = ((UnityEngine.Component)this).camera.fieldOfView;
+            this.orgFOV = this.camera.fieldOfView;
             this.targetFOV = this.orgFOV;
         }
         
@@ -73,9 +73,9 @@ public class fixedCamera : UnityEngine.MonoBehaviour
             return UnityEngine.Mathf.Clamp(angle, min, max);
         }
         
-        public virtual void Zoom(bool @bool)
+        public virtual void Zoom(bool zoomIn)
         {
-            if (@bool)
+            if (zoomIn)
                 this.targetFOV = 40;
             else
                 this.targetFOV = this.orgFOV;
@@ -133,18 +133,18 @@ public class fixedCamera : UnityEngine.MonoBehaviour
                 this.srX = UnityEngine.Mathf.LerpAngle(this.srX, this.xtargetRotation, UnityEngine.Time.deltaTime * 70 / this.smoothing);
                 this.srY = UnityEngine.Mathf.LerpAngle(this.srY, this.ytargetRotation + noisePitch, UnityEngine.Time.deltaTime * 70 / this.smoothing);
             }
-            ((UnityEngine.Component)this).camera.fieldOfView = UnityEngine.Mathf.Lerp(((UnityEngine.Component)this).camera.fieldOfView, this.targetFOV, UnityEngine.Time.deltaTime * 10);
+            this.camera.fieldOfView = UnityEngine.Mathf.Lerp(this.camera.fieldOfView, this.targetFOV, UnityEngine.Time.deltaTime * 10);
             // With noSmooth off the camera trails pos, closing about 8% of the gap per frame at 60
             // frames per second.
             if (!this.noSmooth)
-                ((UnityEngine.Component)this).transform.position = UnityEngine.Vector3.Lerp(((UnityEngine.Component)this).transform.position, this.pos.position, UnityEngine.Time.deltaTime * 5);
+                this.transform.position = UnityEngine.Vector3.Lerp(this.transform.position, this.pos.position, UnityEngine.Time.deltaTime * 5);
             else
-                ((UnityEngine.Component)this).transform.position = this.pos.position;
+                this.transform.position = this.pos.position;
             // With mouse smoothing, a second ease at deltaTime*15 is laid over the angle easing;
             // otherwise the rotation is written directly.
             if (GameSettings.mouseSmooth)
-                ((UnityEngine.Component)this).transform.rotation = UnityEngine.Quaternion.Lerp(((UnityEngine.Component)this).transform.rotation, UnityEngine.Quaternion.Euler(this.srY + noisePitch, this.srX + noiseYaw, noiseRoll), UnityEngine.Time.deltaTime * 15f);
+                this.transform.rotation = UnityEngine.Quaternion.Lerp(this.transform.rotation, UnityEngine.Quaternion.Euler(this.srY + noisePitch, this.srX + noiseYaw, noiseRoll), UnityEngine.Time.deltaTime * 15f);
             else
-                ((UnityEngine.Component)this).transform.rotation = UnityEngine.Quaternion.Euler(this.srY + noisePitch, this.srX + noiseYaw, noiseRoll);
+                this.transform.rotation = UnityEngine.Quaternion.Euler(this.srY + noisePitch, this.srX + noiseYaw, noiseRoll);
         }
     }

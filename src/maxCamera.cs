@@ -75,9 +75,9 @@ public class maxCamera : UnityEngine.MonoBehaviour
             this.desiredDistance = zoom;
         }
         
-        public virtual void Zoom(bool boo)
+        public virtual void Zoom(bool zoomIn)
         {
-            if (boo)
+            if (zoomIn)
                 this.targetFOV = 40;
             else
                 this.targetFOV = this.orgFOV;
@@ -87,22 +87,22 @@ public class maxCamera : UnityEngine.MonoBehaviour
         {
             this.currentDistance = this.distance;
             this.desiredDistance = this.distance;
-            this.position = ((UnityEngine.Component)this).transform.position;
-            this.rotation = ((UnityEngine.Component)this).transform.rotation;
-            this.currentRotation = ((UnityEngine.Component)this).transform.rotation;
-            this.desiredRotation = ((UnityEngine.Component)this).transform.rotation;
+            this.position = this.transform.position;
+            this.rotation = this.transform.rotation;
+            this.currentRotation = this.transform.rotation;
+            this.desiredRotation = this.transform.rotation;
             // Yaw and pitch start as unsigned angles from 0 to 180 between world and local axes
             // and get their sign below: a forward with positive x keeps xDeg positive, and a
             // forward pointing upward negates yDeg.
-            this.xDeg = UnityEngine.Vector3.Angle(UnityEngine.Vector3.right, ((UnityEngine.Component)this).transform.right);
-            this.yDeg = UnityEngine.Vector3.Angle(UnityEngine.Vector3.up, ((UnityEngine.Component)this).transform.up);
-            if (!(UnityEngine.Vector3.Dot(UnityEngine.Vector3.up, ((UnityEngine.Component)this).transform.forward) <= 0))
+            this.xDeg = UnityEngine.Vector3.Angle(UnityEngine.Vector3.right, this.transform.right);
+            this.yDeg = UnityEngine.Vector3.Angle(UnityEngine.Vector3.up, this.transform.up);
+            if (!(UnityEngine.Vector3.Dot(UnityEngine.Vector3.up, this.transform.forward) <= 0))
                 this.LookFromDown = true;
             else
                 this.LookFromDown = false;
             bool lookRight;
             lookRight = default(bool);
-            if (!(UnityEngine.Vector3.Dot(UnityEngine.Vector3.right, ((UnityEngine.Component)this).transform.forward) <= 0))
+            if (!(UnityEngine.Vector3.Dot(UnityEngine.Vector3.right, this.transform.forward) <= 0))
                 lookRight = true;
             else
                 lookRight = false;
@@ -110,7 +110,7 @@ public class maxCamera : UnityEngine.MonoBehaviour
                 this.yDeg = -this.yDeg;
             if (!lookRight)
                 this.xDeg = -this.xDeg;
-            this.orgFOV = ((UnityEngine.Component)this).camera.fieldOfView;
+            this.orgFOV = this.camera.fieldOfView;
             this.targetFOV = this.orgFOV;
         }
         
@@ -153,9 +153,9 @@ public class maxCamera : UnityEngine.MonoBehaviour
             this.desiredRotation = UnityEngine.Quaternion.Euler(this.yDeg, this.xDeg, 0);
             // The rotation is reread from the transform so the ease starts where the camera
             // actually is; rotation keeps this eased value for the position step.
-            this.currentRotation = ((UnityEngine.Component)this).transform.rotation;
+            this.currentRotation = this.transform.rotation;
             this.rotation = UnityEngine.Quaternion.Lerp(this.currentRotation, this.desiredRotation, UnityEngine.Time.deltaTime * this.zoomDampening);
-            ((UnityEngine.Component)this).transform.rotation = this.rotation;
+            this.transform.rotation = this.rotation;
             bool zoomChanged;
             if (!this.block)
             {
@@ -187,12 +187,12 @@ public class maxCamera : UnityEngine.MonoBehaviour
             // Position is the target centre minus the eased rotation's forward times the distance,
             // so the camera faces the centre from behind; target must have a Renderer.
             this.position = this.target.renderer.bounds.center - this.rotation * new UnityEngine.Vector3(0, 0, this.currentDistance);
-            ((UnityEngine.Component)this).camera.fieldOfView = UnityEngine.Mathf.Lerp(((UnityEngine.Component)this).camera.fieldOfView, this.targetFOV, UnityEngine.Time.deltaTime * 10);
+            this.camera.fieldOfView = UnityEngine.Mathf.Lerp(this.camera.fieldOfView, this.targetFOV, UnityEngine.Time.deltaTime * 10);
             // Keeps the camera at height 0.05 or above before the final position ease at
             // deltaTime*lerpTime.
             if (!(this.position.y >= 0.05f))
                 this.position.y = 0.05f;
-            ((UnityEngine.Component)this).transform.position = UnityEngine.Vector3.Lerp(((UnityEngine.Component)this).transform.position, this.position, UnityEngine.Time.deltaTime * this.lerpTime);
+            this.transform.position = UnityEngine.Vector3.Lerp(this.transform.position, this.position, UnityEngine.Time.deltaTime * this.lerpTime);
         }
         
         public virtual float ClampAngle(float angle, float min, float max)

@@ -38,12 +38,12 @@ public class mouseLook : UnityEngine.MonoBehaviour
                 // reference's local rotation; cameraReference must be set once any movement key is
                 // used.
                 float forward = UnityEngine.Input.GetAxis("Vertical");
-                ((UnityEngine.Component)this).transform.localPosition = ((UnityEngine.Component)this).transform.localPosition + ((UnityEngine.Component)this.cameraReference).transform.localRotation * new UnityEngine.Vector3(0, 0, forward);
+                this.transform.localPosition = this.transform.localPosition + this.cameraReference.transform.localRotation * new UnityEngine.Vector3(0, 0, forward);
             }
             if (UnityEngine.Input.GetAxis("Horizontal") != 0)
             {
                 float sideways = UnityEngine.Input.GetAxis("Horizontal");
-                ((UnityEngine.Component)this).transform.localPosition = ((UnityEngine.Component)this).transform.localPosition + ((UnityEngine.Component)this.cameraReference).transform.localRotation * new UnityEngine.Vector3(sideways, 0, 0);
+                this.transform.localPosition = this.transform.localPosition + this.cameraReference.transform.localRotation * new UnityEngine.Vector3(sideways, 0, 0);
             }
             // Any Axis value other than MouseXandY and MouseX reads only Mouse Y.
             if (this.Axis == Axes.MouseXandY)
@@ -80,14 +80,14 @@ public class mouseLook : UnityEngine.MonoBehaviour
         public virtual void KeyLookAround()
         {
             this.Adjust360andClamp();
-            ((UnityEngine.Component)this).transform.localRotation = UnityEngine.Quaternion.AngleAxis(this.rotationX, UnityEngine.Vector3.up);
+            this.transform.localRotation = UnityEngine.Quaternion.AngleAxis(this.rotationX, UnityEngine.Vector3.up);
         }
         
         public virtual void KeyLookUp()
         {
             // Pitch turns about Vector3.left, so a positive rotationY tilts the view up.
             this.Adjust360andClamp();
-            ((UnityEngine.Component)this).transform.localRotation = ((UnityEngine.Component)this).transform.localRotation * UnityEngine.Quaternion.AngleAxis(this.rotationY, UnityEngine.Vector3.left);
+            this.transform.localRotation = this.transform.localRotation * UnityEngine.Quaternion.AngleAxis(this.rotationY, UnityEngine.Vector3.left);
         }
         
         /// <summary>
@@ -119,6 +119,6 @@ public class mouseLook : UnityEngine.MonoBehaviour
             // Uses Unity's object truth test for the Rigidbody; freezeRotation keeps physics from
             // turning the object.
             if (this.rigidbody)
-                ((UnityEngine.Component)this).rigidbody.freezeRotation = true;
+                this.rigidbody.freezeRotation = true;
         }
     }

@@ -54,15 +54,15 @@ public class mouseLook2 : UnityEngine.MonoBehaviour
         
         public virtual void OnEnable()
         {
-            ((UnityEngine.Component)this).transform.rotation = UnityEngine.Quaternion.Euler(this.srY, this.srX, 0);
+            this.transform.rotation = UnityEngine.Quaternion.Euler(this.srY, this.srX, 0);
         }
         
         public virtual void ResetRot()
         {
-            this.orgFOV = ((UnityEngine.Component)this).camera.fieldOfView;
+            this.orgFOV = this.camera.fieldOfView;
             this.targetFOV = this.orgFOV;
-            this.srX = ((UnityEngine.Component)this).transform.rotation.eulerAngles.y;
-            this.srY = ((UnityEngine.Component)this).transform.rotation.eulerAngles.x;
+            this.srX = this.transform.rotation.eulerAngles.y;
+            this.srY = this.transform.rotation.eulerAngles.x;
             // Taken as -180..180, so a camera pitched up reads -10 and not 350.
             if (this.srX > 180)
                 this.srX -= 360;
@@ -76,9 +76,9 @@ public class mouseLook2 : UnityEngine.MonoBehaviour
             this.maxYdegCalc = new UnityEngine.Vector2(this.srY + this.maxYdeg.x, this.srY + this.maxYdeg.y);
         }
         
-        public virtual void Zoom(bool @bool)
+        public virtual void Zoom(bool zoomIn)
         {
-            if (@bool)
+            if (zoomIn)
                 this.targetFOV = 40;
             else
                 this.targetFOV = this.orgFOV;
@@ -125,7 +125,6 @@ public class mouseLook2 : UnityEngine.MonoBehaviour
             float noiseYaw = noise.x;
             float noisePitch = noise.z;
             float noiseRoll = noise.y;
-            UnityEngine.Vector3 shift = this.camShift;
             if (GameSettings.mouseSmooth)
             {
                 // LerpAngle closes deltaTime*25/smoothing of the gap each frame, about 0.21 at 60
@@ -139,17 +138,17 @@ public class mouseLook2 : UnityEngine.MonoBehaviour
                 this.srX = UnityEngine.Mathf.LerpAngle(this.srX, this.xtargetRotation, UnityEngine.Time.deltaTime * 70 / this.smoothing);
                 this.srY = UnityEngine.Mathf.LerpAngle(this.srY, this.ytargetRotation + noisePitch, UnityEngine.Time.deltaTime * 70 / this.smoothing);
             }
-            ((UnityEngine.Component)this).camera.fieldOfView = UnityEngine.Mathf.Lerp(((UnityEngine.Component)this).camera.fieldOfView, this.targetFOV, UnityEngine.Time.deltaTime * 10);
+            this.camera.fieldOfView = UnityEngine.Mathf.Lerp(this.camera.fieldOfView, this.targetFOV, UnityEngine.Time.deltaTime * 10);
             // Without a controller, camShift is added to the camera's current position every
             // frame, so a nonzero camShift keeps moving it.
             if (this.fpc)
-                ((UnityEngine.Component)this).transform.position = this.fpc.transform.position + shift;
+                this.transform.position = this.fpc.transform.position + this.camShift;
             else
-                ((UnityEngine.Component)this).transform.position = ((UnityEngine.Component)this).transform.position + shift;
+                this.transform.position = this.transform.position + this.camShift;
             if (GameSettings.mouseSmooth)
-                ((UnityEngine.Component)this).transform.rotation = UnityEngine.Quaternion.Lerp(((UnityEngine.Component)this).transform.rotation, UnityEngine.Quaternion.Euler(this.srY + noisePitch, this.srX + noiseYaw, noiseRoll), UnityEngine.Time.deltaTime * 15f);
+                this.transform.rotation = UnityEngine.Quaternion.Lerp(this.transform.rotation, UnityEngine.Quaternion.Euler(this.srY + noisePitch, this.srX + noiseYaw, noiseRoll), UnityEngine.Time.deltaTime * 15f);
             else
-                ((UnityEngine.Component)this).transform.rotation = UnityEngine.Quaternion.Euler(this.srY + noisePitch, this.srX + noiseYaw, noiseRoll);
+                this.transform.rotation = UnityEngine.Quaternion.Euler(this.srY + noisePitch, this.srX + noiseYaw, noiseRoll);
             // Only yaw goes to the controller; the camera keeps the pitch and roll.
             if (this.fpc)
                 this.fpc.transform.rotation = UnityEngine.Quaternion.Euler(0, this.srX + noiseYaw, 0);
