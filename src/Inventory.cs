@@ -78,46 +78,46 @@ public class Inventory : MonoBehaviour {
 
 	public bool CanBlockTestDrive(int id)
 	{
-		var te = false;
+		var found = false;
 		foreach (int p in blockTestDrive) //inventory scan
 		{
 			if (p == id)
-				te = true;
+				found = true;
 		}
-		return te;
+		return found;
 	}
 
 	public bool CanBeExaminedViaODB(int id)
 	{
-		var te = false;
+		var found = false;
 		foreach (int p in examineViaOdb) //inventory scan
 		{
 			if (p == id)
-				te = true;
+				found = true;
 		}
-		return te;
+		return found;
 	}
 
 	public bool CanBeExaminedViaTestDrive(int id)
 	{
-		var te = false;
+		var found = false;
 		foreach (int p in examineViaTestDrive) //inventory scan
 		{
 			if (p == id)
-				te = true;
+				found = true;
 		}
-		return te;
+		return found;
 	}
 
 	public bool CanBeExaminedViaPathTest(int id)
 	{
-		var te = false;
+		var found = false;
 		foreach (int p in examineViaDiangosticPath) //inventory scan
 		{
 			if (p == id)
-				te = true;
+				found = true;
 		}
-		return te;
+		return found;
 	}
 
 	public int ItemsInSlotsCount()
@@ -421,8 +421,8 @@ public class Inventory : MonoBehaviour {
 		}
 
 		inventoryMount.repositionNow = true;
-		var icsrow = inventoryMount.transform.parent.GetComponent(typeof(UIDraggablePanel)) as UIDraggablePanel;
-		icsrow.ResetDarek();
+		var draggablePanel = inventoryMount.transform.parent.GetComponent(typeof(UIDraggablePanel)) as UIDraggablePanel;
+		draggablePanel.ResetDarek();
 
 		return count;
 	}
@@ -494,8 +494,8 @@ public class Inventory : MonoBehaviour {
 		}
 
 		inventoryRepair.repositionNow = true;
-		var icsrow = inventoryRepair.transform.parent.GetComponent(typeof(UIDraggablePanel)) as UIDraggablePanel;
-		icsrow.ResetDarek();
+		var draggablePanel = inventoryRepair.transform.parent.GetComponent(typeof(UIDraggablePanel)) as UIDraggablePanel;
+		draggablePanel.ResetDarek();
 
 		return count;
 	}
