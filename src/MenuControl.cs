@@ -46,24 +46,24 @@ public class MenuControl:MonoBehaviour{
 
 	public virtual float BandVol (float fLow, float fHigh)
 	{
-        if(!slowMoSound.audio.isPlaying) return (float)0;
+        if(!slowMoSound.audio.isPlaying) return 0;
 
-		fLow = Mathf.Clamp(fLow,(float)20,fMax);
+		fLow = Mathf.Clamp(fLow,20,fMax);
 		fHigh = Mathf.Clamp(fHigh,fLow,fMax);
 		
 		this.slowMoSound.audio.GetSpectrumData (freqData, 0, FFTWindow.BlackmanHarris);
 
 
 
-		int n1 = ((int)Mathf.Floor(((float)fLow * 1024) /fMax));
-		int n2 = ((int)Mathf.Floor(((float)fHigh * 1024) /fMax));
+		int lowBin = ((int)Mathf.Floor((fLow * 1024) /fMax));
+		int highBin = ((int)Mathf.Floor((fHigh * 1024) /fMax));
 
-		float num = 0;
+		float sum = 0;
 	
-		for(int t=n1;t<=n2;t++){
-			num += freqData[t];
+		for(int t=lowBin;t<=highBin;t++){
+			sum += freqData[t];
 		}
-		return (float) (num / ((n2-n1)+1));
+		return (sum / ((highBin-lowBin)+1));
 	}
 	
 	public virtual void LateUpdate ()
@@ -324,7 +324,7 @@ public class MenuControl:MonoBehaviour{
 
 		UIEventListener.Get(newitem.transform.FindChild("YesButton").gameObject).onClick = okButtonSendTo;
 		
-        UIEventListener.Get(newitem.transform.FindChild("NoButton").gameObject).onClick = new UIEventListener.VoidDelegate(((MenuControl)(this)).CancelWindow);
+        UIEventListener.Get(newitem.transform.FindChild("NoButton").gameObject).onClick = new UIEventListener.VoidDelegate(CancelWindow);
 
     }
     
@@ -336,7 +336,7 @@ public class MenuControl:MonoBehaviour{
 
         ((UILabel)newitem.transform.FindChild("question").GetComponent(typeof(UILabel))).text = Localization.instance.Get(text);
 
-        UIEventListener.Get(newitem.transform.FindChild("YesButton").gameObject).onClick = new UIEventListener.VoidDelegate(((MenuControl)(this)).CancelWindow);
+        UIEventListener.Get(newitem.transform.FindChild("YesButton").gameObject).onClick = new UIEventListener.VoidDelegate(CancelWindow);
 
     }
 
@@ -365,14 +365,14 @@ public class MenuControl:MonoBehaviour{
 	public virtual void DelProfile (int no)
 	{
 		delProfTemp = no;
-		AskWindow("M_SkasowacSave",new UIEventListener.VoidDelegate(((MenuControl)(this)).DelYes));
+		AskWindow("M_SkasowacSave",new UIEventListener.VoidDelegate(DelYes));
 	}
 	
-	public virtual void SetName (string a)
+	public virtual void SetName (string profileName)
 	{
-		if(a!=string.Empty){
+		if(profileName!=string.Empty){
 			NGUITools.SetActive(nameWindow,false);
-			PlayerPrefs.SetString("profileName"+setNameTemp,a);
+			PlayerPrefs.SetString("profileName"+setNameTemp,profileName);
 			PlayerPrefs.SetInt("selectedProfile",setNameTemp);
 			PlayerPrefs.Save();
 			NameProfiles();

@@ -145,8 +145,8 @@ public class PrepareCarForDynoTest : MonoBehaviour {
 			done = true;
 		if (done) {
 			yield return new WaitForSeconds(1.0f);
-			((CameraFade)((Camera)Camera.main).GetComponent(typeof(CameraFade))).SetScreenOverlayColor(new Color(0, 0, 0, 0));
-			((CameraFade)((Camera)Camera.main).GetComponent(typeof(CameraFade))).StartFade(new Color(0, 0, 0, 1), 2);
+			((CameraFade)Camera.main.GetComponent(typeof(CameraFade))).SetScreenOverlayColor(new Color(0, 0, 0, 0));
+			((CameraFade)Camera.main.GetComponent(typeof(CameraFade))).StartFade(new Color(0, 0, 0, 1), 2);
 			yield return new WaitForSeconds(2.0f);
 			GameScript.car.SetActiveRecursively(true);
 			GlobalData.Get().SaveData();

@@ -272,9 +272,9 @@ public class PrepareCarForPathTest : MonoBehaviour
 
                 for (int m = 0; m < mats.Length; m++)
                 {
-                    string[] name = mats[m].name.Split(" "[0]);
+                    string[] materialName = mats[m].name.Split(" "[0]);
 
-                    if (name[0] == "lakier")
+                    if (materialName[0] == "lakier")
                     {
                         mats[m].color = color;
                         mats[m].SetFloat("_Gloss", mats[m].GetFloat("_Gloss") * color.a);
